@@ -1,0 +1,9 @@
+namespace TELTATRO.MshtmlKit
+{
+	/// <summary>
+	/// Holds no members.
+	/// </summary>
+	public class Resources
+	{
+	}
+}
