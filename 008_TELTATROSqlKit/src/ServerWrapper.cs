@@ -1,14 +1,14 @@
 namespace TELTATRO.SqlKit
 {
     using System;
-    using System.Data.SqlClient;
+    using Microsoft.Data.SqlClient;
     using System.Data;
     using System.Text.RegularExpressions;
     using System.Collections;
     using TELTATRO.CoreKit;
     using Microsoft.SqlServer.Management.Common;
     using Microsoft.SqlServer.Management.Smo;
-    using Microsoft.SqlServer.Management.Smo.RegisteredServers;
+    using Microsoft.SqlServer.Management.RegisteredServers;
     using System.Collections.Specialized;
     using System.Text;
 
@@ -188,7 +188,7 @@ namespace TELTATRO.SqlKit
 
         static private void GetRegisteredServers(StringDictionary serverNames)
         {
-            RegisteredServer[] ary = SmoApplication.SqlServerRegistrations.EnumRegisteredServers();
+            RegisteredServer[] ary = RegisteredServersStore.LocalFileStore.DatabaseEngineServerGroup.GetDescendantRegisteredServers().ToArray();
             string serverName;
             foreach (RegisteredServer rss in ary)
             {

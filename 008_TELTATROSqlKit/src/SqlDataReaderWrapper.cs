@@ -1,7 +1,7 @@
 namespace TELTATRO.SqlKit
 {
     using System;
-    using System.Data.SqlClient;
+    using Microsoft.Data.SqlClient;
     using System.Data;
     using TELTATRO.CoreKit;
 

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace TELTATRO.CoreKit
+{
+	public class UrlList : List<IUrl>
+	{
+	}
+}
