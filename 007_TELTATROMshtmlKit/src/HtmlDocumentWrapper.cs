@@ -46,6 +46,14 @@ namespace TELTATRO.MshtmlKit
 			postFunc(node);
 		}
 
+		/// <summary>
+		/// Walks the whole document, from its root element, as DFM does.
+		/// </summary>
+		public void MapDOMNodes(MapFunc preFunc, MapFunc postFunc, int direction)
+		{
+			DFM((IHTMLDOMNode)((IHTMLDocument3)mDocument).documentElement, preFunc, postFunc, direction);
+		}
+
 		//--------------------------------------------------------------------------------------
 		public IEnumerable<IHTMLElement> FindAllElementsByAttributeValue(string attName, Regex attValue)
 		{
