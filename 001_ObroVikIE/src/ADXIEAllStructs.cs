@@ -194,8 +194,8 @@ namespace ObroVik.IE
          System.ComponentModel.Category("ObroVik IE ToolBar"),
          System.ComponentModel.Description("The type name of the toolbar."),
          System.ComponentModel.DefaultValue(""),
-         System.ComponentModel.TypeConverter(typeof(ADXIEForCheckingPurposesConverter)),
-         System.ComponentModel.Editor(typeof(ADXIEItemTypeEditor),
+         System.ComponentModel.TypeConverter(typeof(Converters.ADXIEForCheckingPurposesConverter)),
+         System.ComponentModel.Editor(typeof(Designers.Editors.ADXIEItemTypeEditor),
              typeof(System.Drawing.Design.UITypeEditor))]
         public string ToolBarType
         {

@@ -118,7 +118,7 @@ namespace ObroVik.IE
 		[DescriptionAttribute("REQUIRED. The resource name of an icon for the toolbar button associated with the bar.")]
 		[DefaultValueAttribute("")]
 		[CategoryAttribute("ObroVik IE Bar")]
-		[EditorAttribute(typeof(Designers.Editors.OBDELIXIconEditor), typeof(UITypeEditor))]
+		[EditorAttribute(typeof(OBDELIXIconEditor), typeof(UITypeEditor))]
 		[BrowsableAttribute(true)]
 		public string ToolButtonActiveIcon
 		{
@@ -129,7 +129,7 @@ namespace ObroVik.IE
 		/// <summary>
 		/// The resource name of an icon for the toolbar button associated with the bar.
 		/// </summary>
-		[EditorAttribute(typeof(Designers.Editors.OBDELIXIconEditor), typeof(UITypeEditor))]
+		[EditorAttribute(typeof(OBDELIXIconEditor), typeof(UITypeEditor))]
 		[DescriptionAttribute("REQUIRED. The resource name of an icon for the toolbar button associated with the bar.")]
 		[DefaultValueAttribute("")]
 		[CategoryAttribute("ObroVik IE Bar")]

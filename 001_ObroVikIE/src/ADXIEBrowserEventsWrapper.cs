@@ -121,4 +121,18 @@ namespace ObroVik.IE
                                 [In] ref object nPage,
                                 [In] ref object fDone
                                 );
+    [ComVisible(false)]
+    internal delegate void ADXIEWindowClosingEventHandler_Internal([In] bool isChildWindow, [In, Out] ref bool cancel);
+    [ComVisible(false)]
+    internal delegate void ADXIEWindowSetHeightEventHandler_Internal([In] int height);
+    [ComVisible(false)]
+    internal delegate void ADXIEWindowSetLeftEventHandler_Internal([In] int left);
+    [ComVisible(false)]
+    internal delegate void ADXIEWindowSetResizableEventHandler_Internal([In] bool resizable);
+    [ComVisible(false)]
+    internal delegate void ADXIEWindowSetTopEventHandler_Internal([In] int top);
+    [ComVisible(false)]
+    internal delegate void ADXIEWindowSetWidthEventHandler_Internal([In] int width);
+    [ComVisible(false)]
+    internal delegate void ADXIEWindowStateChangedEventHandler_Internal([In] uint dwWindowStateFlags, [In] uint dwValidFlagsMask);
 }

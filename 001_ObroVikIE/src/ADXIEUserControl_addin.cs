@@ -20,7 +20,7 @@ namespace ObroVik.IE
     [DesignTimeVisible(false)]
     [Guid("6C9A3402-D58A-44ed-81C0-E29D57DF4CA0")]
     [ComVisible(true)]
-    public class ADXIEUserControl : UserControl, ADXIEWebBrowserEvents_Event
+    public partial class ADXIEUserControl : UserControl, ADXIEWebBrowserEvents_Event
     {
         #region Themes
 
@@ -1480,8 +1480,9 @@ namespace ObroVik.IE
         }
 
         /// <summary>
-        /// Unadvises every stored sink and then releases the connection point once. A failed
-        /// Unadvise is ignored so that one stale cookie cannot keep the remaining sinks connected.
+        /// Unadvises every stored sink and then releases the connection point once and forgets it.
+        /// A failed Unadvise is ignored so that one stale cookie cannot keep the remaining sinks
+        /// connected. The sinks stay listed, so InitEvents can advise them again.
         /// </summary>
         internal void RemoveEvents()
         {
@@ -1505,7 +1506,9 @@ namespace ObroVik.IE
                     while (index < icount);
                 }
 
-                Marshal.ReleaseComObject(m_ConnectionPoint);
+                if (Marshal.IsComObject(m_ConnectionPoint))
+                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                m_ConnectionPoint = null;
             }
         }
 

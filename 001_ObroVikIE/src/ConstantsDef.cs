@@ -8,7 +8,8 @@ namespace ObroVik.IE
     public enum ADXIEToolBarPosition
     {
         tbpDefault = 0,
-        tbpNewRow = 1
+        tbpNewRow = 1,
+        BeforeTabs = 2
     }
 
     /// <summary>

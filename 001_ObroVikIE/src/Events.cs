@@ -169,4 +169,25 @@ namespace ObroVik.IE
         nwfProcess = 1,
         nwfMainWindow = 2
     }
+
+    [ComVisible(false)]
+    public delegate void ADXIEWindowClosing_EventHandler(ADXIEWindowClosingEventArgs e);
+
+    [ComVisible(false)]
+    public delegate void ADXIEWindowSetHeight_EventHandler(int height);
+
+    [ComVisible(false)]
+    public delegate void ADXIEWindowSetLeft_EventHandler(int left);
+
+    [ComVisible(false)]
+    public delegate void ADXIEWindowSetResizable_EventHandler(bool resizable);
+
+    [ComVisible(false)]
+    public delegate void ADXIEWindowSetTop_EventHandler(int top);
+
+    [ComVisible(false)]
+    public delegate void ADXIEWindowSetWidth_EventHandler(int width);
+
+    [ComVisible(false)]
+    public delegate void ADXIEWindowStateChanged_EventHandler(ADXIEWindowState flags, ADXIEWindowState validMask);
 }

@@ -99,12 +99,14 @@ namespace ObroVik.IE
 	    {
 	      if (destinationType == typeof(System.String))
 	      {
-          // Every value except tbpNewRow is shown as "Default".
+          // Every value except tbpNewRow and BeforeTabs is shown as "Default".
           ADXIEToolBarPosition tbPosition = (ADXIEToolBarPosition)value;
 	        switch(tbPosition)
 	        {
             case ADXIEToolBarPosition.tbpNewRow:
               return "NewRow";
+            case ADXIEToolBarPosition.BeforeTabs:
+              return "BeforeTabs";
             default:
               return "Default";
 	        }
@@ -121,8 +123,8 @@ namespace ObroVik.IE
 	  {
 	      if (value is string)
 	      {
-	        // Any token matching "NEWROW" selects tbpNewRow, wherever it appears in the list. All
-	        // other text gives tbpDefault.
+	        // A token matching "NEWROW" selects tbpNewRow and "BEFORETABS" BeforeTabs, wherever it
+	        // appears in the list; the last such token wins. All other text gives tbpDefault.
 	        ADXIEToolBarPosition res = ADXIEToolBarPosition.tbpDefault;
 	        string tbPosition = (string)value;
           string[] tbPosArr = tbPosition.Split(';');
@@ -134,6 +136,10 @@ namespace ObroVik.IE
               {
                 res = ADXIEToolBarPosition.tbpNewRow;
               }
+              else if (Globals.CompareOBDELIXStrings(tbPosArr[lp].Trim(), "BEFORETABS"))
+              {
+                res = ADXIEToolBarPosition.BeforeTabs;
+              }
             }
           }
           return res;
@@ -144,7 +150,7 @@ namespace ObroVik.IE
 	  public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 	  {
       TypeConverter.StandardValuesCollection skw = new TypeConverter.StandardValuesCollection(new ADXIEToolBarPosition[] { 
-                ADXIEToolBarPosition.tbpDefault, ADXIEToolBarPosition.tbpNewRow });
+                ADXIEToolBarPosition.tbpDefault, ADXIEToolBarPosition.tbpNewRow, ADXIEToolBarPosition.BeforeTabs });
 		  return skw;
 	  }
 

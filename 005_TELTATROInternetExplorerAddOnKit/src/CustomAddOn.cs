@@ -19,6 +19,7 @@ namespace TELTATRO.InternetExplorerAddOnKit
 
 		protected override void InitializeComponent()
 		{
+			base.InitializeComponent();
 		}
 
 		public UrlList TestLinks
