@@ -1,0 +1,33 @@
+using System.Windows.Forms;
+using TELTATRO.AppHotKeyKit;
+using TELTATRO.AppKit;
+using TELTATRO.CoreKit;
+using Xunit;
+
+namespace TorbeTra.Tests
+{
+	public class TestHotCommand : Command
+	{
+		public override string MenuTitle { get { return "Quick Capture"; } }
+		public override Keys ShortcutKeys { get { return Keys.Control | Keys.Alt | Keys.T; } }
+	}
+
+	public class HotKeyTests
+	{
+		[Fact]
+		public void RegisteringAHotKeyFailsHereAndTellsWhich()
+		{
+			HotkeyRouter router = new HotkeyRouter(null);
+			using (Answers answers = new Answers(DialogResult.OK))
+			{
+				Assert.False(router.TryRegisterCommandWithUI(new CustomizedCommandDatabase(), new TestHotCommand()));
+
+				Assert.NotNull(router.ExecContext.LastException);
+				string shown = Assert.Single(answers.Seen);
+				Assert.Contains("Failed to register the hotkey:", shown);
+				Assert.Contains("Quick Capture = Ctrl+Alt+T", shown);
+				Assert.Contains(router.ExecContext.LastException.Message, shown);
+			}
+		}
+	}
+}
