@@ -17,6 +17,7 @@ namespace TorbeTra.Tests
 
 		public List<string> Seen = new List<string>();
 		public Action<Form> Before;
+		public Func<Form, bool> Which = delegate { return true; };
 
 		public Answers(params DialogResult[] answers)
 		{
@@ -25,7 +26,7 @@ namespace TorbeTra.Tests
 			{
 				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
 				{
-					if (!f.Modal || !f.Visible || mDone.Contains(f) || mAnswers.Count == 0)
+					if (!f.Modal || !f.Visible || mDone.Contains(f) || mAnswers.Count == 0 || !Which(f))
 						continue;
 					mDone.Add(f);
 					Seen.Add(f.Text + ": " + string.Join(" | ", Texts(f).ToArray()));

@@ -13,11 +13,13 @@ namespace TorbeTra.Tests
 	/// </summary>
 	public static class Pump
 	{
-		public static void Until(Func<bool> condition, int milliseconds = 5000)
+		public static void Until(Func<bool> condition, int milliseconds = 5000, bool allowTimeout = false)
 		{
 			Stopwatch watch = Stopwatch.StartNew();
 			while (!condition())
 			{
+				if (allowTimeout && watch.ElapsedMilliseconds >= milliseconds)
+					return;
 				Assert.True(watch.ElapsedMilliseconds < milliseconds, "timed out waiting");
 				Application.DoEvents();
 				Thread.Sleep(10);
