@@ -12,7 +12,7 @@ namespace TELTATRO.EvnoRio
 		public AutoCloseDialogItemList(bool withDefault, bool withAsIs)
 			: base(withDefault, withAsIs)
 		{
-			this.Add("$default$", "never");
+			this.Add("never", "never");
 			this.Add("1", "1 minute");
 			this.Add("5", "5 minutes");
 			this.Add("10", "10 minutes");

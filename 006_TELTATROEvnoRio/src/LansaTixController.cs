@@ -121,12 +121,13 @@ namespace TELTATRO.EvnoRio {
         if (url != lastUrl) {
           // Lookup the new form node
           formsNode = formsRoot.LookupChildWithAttribute("Form", "url", url);
-          // Only allow loading of data on pages that had saved form data
-          if (formsNode == null)
-            continue;
           // Remember what url we are now on
           lastUrl = url;
         }
+
+        // Only allow loading of data on pages that had saved form data
+        if (formsNode == null)
+          continue;
 
         if (HtmlDocumentWrapper.IsTag(e, "input")) {
           // Handle Input tags
@@ -238,7 +239,7 @@ namespace TELTATRO.EvnoRio {
             // This is the first save for this form
             formNode = LansaTix.Shared.FormsRoot.AddChild("Form");
             formNode.SetAttributeString("url", url);
-            formNode.SetAttributeString("date", DateTime.Now.ToShortTimeString());
+            XmlNodeWrapper.SetAttribute(formNode, "date", DateTime.Now);
           }
         }
 

@@ -8,6 +8,7 @@ using IEHost;
 using ObroVik.IE;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
+using TELTATRO.EvnoRio;
 using TELTATRO.InternetExplorerAddOnKit;
 using Xunit;
 
@@ -59,6 +60,7 @@ namespace TorbeTra.Tests
 	public class TestKitToolbar : CustomIEToolbar
 	{
 		public ChildResponder Child = new ChildResponder();
+		public LansaTixController Vault;
 
 		public TestKitToolbar() { InitializeComponent(); }
 
@@ -69,8 +71,23 @@ namespace TorbeTra.Tests
 			new DebugReportBugCommand().AddTo(this, ToolStrip);
 			new MiscNewsDocumentAvailableCommand().AddTo(this, ToolStrip);
 			new MiscCheckForUpdatesCommand().AddTo(this, ToolStrip);
+			new MenuLansaTixCommand().AddTo(this, ToolStrip);
 			ResponderControllers.Add(new TestController());
 			Controls.Add(Child);
+		}
+
+		public override void OnLoaded(int threadId)
+		{
+			base.OnLoaded(threadId);
+			Vault = new LansaTixController(this);
+			ResponderControllers.Add(Vault);
+		}
+
+		public override void OnDocumentComplete(object pDisp, string url)
+		{
+			base.OnDocumentComplete(pDisp, url);
+			if (Vault != null)
+				Vault.Document = HTMLDocument;
 		}
 
 		public ToolStripItem Item<T>() { return ToolStrip.Items.Cast<ToolStripItem>().First(i => i.Tag is T); }
@@ -86,7 +103,7 @@ namespace TorbeTra.Tests
 				new Uri(MshtmlKitTests.DataPath(file)).AbsoluteUri);
 		}
 
-		private TestKitToolbar Start()
+		internal TestKitToolbar Start()
 		{
 			Host.Register(typeof(TestKitAddOn).Assembly);
 			mHost = new Host(typeof(TestKitAddOn).Assembly);
@@ -95,6 +112,26 @@ namespace TorbeTra.Tests
 			TestKitToolbar toolbar = (TestKitToolbar)mHost.Bands[typeof(TestKitToolbar).GUID];
 			Pump.Until(() => toolbar.ToolStrip != null && toolbar.ToolStrip.Items.Count > 4);
 			return toolbar;
+		}
+
+		public mshtml.HTMLWindowClass Window { get { return mHost.Browser.Window; } }
+
+		/// <summary>
+		/// Navigates and waits until the page is shown.
+		/// </summary>
+		public void Browse(string url)
+		{
+			mHost.Browser.Navigate(url);
+			Pump.Until(() => mHost.Browser.Frame.Page.Controls.Count > 0 && Window.Document.url == url);
+			Pump.Until(() => false, 300, allowTimeout: true);
+		}
+
+		/// <summary>
+		/// The text box the page area shows for the named input.
+		/// </summary>
+		public TextBox PageField(string name)
+		{
+			return mHost.Browser.Frame.Page.Controls.OfType<TextBox>().First(t => ((mshtml.HTMLInputElement)t.Tag).name == name);
 		}
 
 		public void Dispose()

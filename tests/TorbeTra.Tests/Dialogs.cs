@@ -6,39 +6,74 @@ using System.Windows.Forms;
 namespace TorbeTra.Tests
 {
 	/// <summary>
-	/// Plays the user at modal dialogs: each dialog that opens gets the next answer, after the
-	/// test has had its look (its texts are kept in Seen) and its say (Before).
+	/// Plays the user at modal dialogs: the top dialog gets the next step (one step a tick), after
+	/// its texts are kept in Seen and Before has had its look.
 	/// </summary>
 	public class Answers : IDisposable
 	{
 		private Timer mTimer = new Timer { Interval = 50 };
-		private Queue<DialogResult> mAnswers;
-		private HashSet<Form> mDone = new HashSet<Form>();
+		private Queue<Action<Form>> mSteps;
+		private Form mPending;
 
 		public List<string> Seen = new List<string>();
 		public Action<Form> Before;
 		public Func<Form, bool> Which = delegate { return true; };
 
-		public Answers(params DialogResult[] answers)
+		public Answers(params DialogResult[] answers) : this(answers.Select(Reply).ToArray())
 		{
-			mAnswers = new Queue<DialogResult>(answers);
+		}
+
+		public Answers(params Action<Form>[] steps)
+		{
+			mSteps = new Queue<Action<Form>>(steps);
 			mTimer.Tick += delegate
 			{
-				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+				Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal && x.Visible && x.DialogResult == DialogResult.None);
+				if (f == null || f == mPending || mSteps.Count == 0 || !Which(f))
+					return;
+				Seen.Add(f.Text + ": " + string.Join(" | ", Texts(f).ToArray()));
+				if (Before != null)
+					Before(f);
+				Action<Form> step = mSteps.Dequeue();
+				// The step runs from the message loop, not from this tick, so the dialogs it opens
+				// can be answered too.
+				mPending = f;
+				f.BeginInvoke(new MethodInvoker(delegate
 				{
-					if (!f.Modal || !f.Visible || mDone.Contains(f) || mAnswers.Count == 0 || !Which(f))
-						continue;
-					mDone.Add(f);
-					Seen.Add(f.Text + ": " + string.Join(" | ", Texts(f).ToArray()));
-					if (Before != null)
-						Before(f);
-					f.DialogResult = mAnswers.Dequeue();
-				}
+					mPending = null;
+					try
+					{
+						step(f);
+					}
+					catch (Exception e)
+					{
+						Seen.Add("step failed: " + e);
+						f.DialogResult = DialogResult.Cancel;
+					}
+				}));
 			};
 			mTimer.Start();
 		}
 
-		public bool Done { get { return mAnswers.Count == 0; } }
+		public bool Done { get { return mSteps.Count == 0; } }
+
+		public static Action<Form> Reply(DialogResult result)
+		{
+			return delegate(Form f) { f.DialogResult = result; };
+		}
+
+		/// <summary>
+		/// Types into the named text boxes, then answers OK.
+		/// </summary>
+		public static Action<Form> Type(params string[] nameValuePairs)
+		{
+			return delegate(Form f)
+			{
+				for (int i = 0; i < nameValuePairs.Length; i += 2)
+					Find<TextBox>(f, nameValuePairs[i]).Text = nameValuePairs[i + 1];
+				f.DialogResult = DialogResult.OK;
+			};
+		}
 
 		public static IEnumerable<string> Texts(Control c)
 		{
