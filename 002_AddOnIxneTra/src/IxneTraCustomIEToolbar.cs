@@ -11,6 +11,7 @@ using System.Runtime.InteropServices;
 using mshtml;
 
 using B3.CoreKit;
+using TELTATRO.CoreKit;
 using TELTATRO.AppKit;
 using TELTATRO.InternetExplorerAddOnKit;
 
@@ -443,9 +444,8 @@ namespace AddOn.IxneTra
 
 		public override void OnLoaded(int threadId)
 		{
-			base.OnLoaded(threadId);
-
-			// create the capture and safety controller
+			// create the capture and safety controller before the base sets up the strip, since
+			// a second toolbar's setup runs at once and its commands ask them
 			this.mCaptureController = new CaptureController(this);
 			// The capture tool is not checked at startup.
 			this.mCaptureController.CheckCaptureInstalled = false;
@@ -453,6 +453,8 @@ namespace AddOn.IxneTra
 
 			this.mLansaTixController = new LansaTixController(this);
 			this.ResponderControllers.Add(this.mLansaTixController);
+
+			base.OnLoaded(threadId);
 		}
 
 		public override void UpdateUI()

@@ -415,6 +415,7 @@ namespace AddOn.IxneTra
     using System.Windows.Forms;
     using System.Drawing;
     using B3.CoreKit;
+    using TELTATRO.CoreKit;
     using TELTATRO.AppKit;
     using TELTATRO.InternetExplorerAddOnKit;
 
@@ -609,6 +610,7 @@ namespace AddOn.IxneTra
 {
     using TELTATRO.AppKit;
     using B3.CoreKit;
+    using TELTATRO.CoreKit;
     using TELTATRO.InternetExplorerAddOnKit;
 
     public class IxneTraAddOnEmbeddedApplication : TELTATRO.InternetExplorerAddOnKit.AddOnEmbeddedApplication
@@ -648,14 +650,14 @@ namespace AddOn.IxneTra
         {
             get
             {
-                return LoadImage( typeof( TELTATRO.InternetExplorerAddOnKit.Resources ), "IxneTra/ToolsToolbarGotoTorbeTraCommand.Image" );
+                return LoadImage( typeof( AddOn.IxneTra.Resources ), "IxneTra/ToolsToolbarGotoTorbeTraCommand.Image" );
             }
         }
         public override System.Drawing.Image AlternateImage
         {
             get
             {
-                return LoadImage( typeof( TELTATRO.InternetExplorerAddOnKit.Resources ), "IxneTra/ToolsToolbarGotoTorbeTraCommandAlternate.Image" );
+                return LoadImage( typeof( AddOn.IxneTra.Resources ), "IxneTra/ToolsToolbarGotoTorbeTraCommandAlternate.Image" );
             }
         }
     }
@@ -665,6 +667,7 @@ namespace AddOn.IxneTra
 {
     using System;
     using B3.CoreKit;
+    using TELTATRO.CoreKit;
     using TELTATRO.AppKit;
     using System.Drawing;
     using System.Drawing.Drawing2D;

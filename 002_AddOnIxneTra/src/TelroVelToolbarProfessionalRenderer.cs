@@ -1,6 +1,7 @@
 namespace AddOn.IxneTra
 {
     using B3.CoreKit;
+    using TELTATRO.CoreKit;
     using TELTATRO.AppKit;
     using System.Drawing;
     using System.Drawing.Drawing2D;

@@ -150,14 +150,15 @@ namespace TELTATRO.AppKit
 		}
 
 		/// <summary>
-		/// Asks the chain for the item's state and gives it to the item.
+		/// Asks the chain for the item's state and gives it to the item; an item no one answers
+		/// for keeps its state.
 		/// </summary>
 		internal static void UpdateItem(IResponder firstResponder, ToolStripItem item, bool droppingDown)
 		{
 			Command command = (Command)item.Tag;
 			CommandContext cc = new CommandContext(command, item, true, droppingDown);
-			Route(firstResponder, cc);
-			cc.ApplyTo(item);
+			if (Route(firstResponder, cc))
+				cc.ApplyTo(item);
 		}
 
 		private static bool Route(IResponder firstResponder, CommandContext cc)

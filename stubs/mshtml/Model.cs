@@ -285,9 +285,10 @@ namespace mshtml
 
 		internal static string Resolve(string baseUrl, string url)
 		{
-			if (baseUrl.StartsWith("about:"))
-				return url;
-			return new Uri(new Uri(baseUrl), url).AbsoluteUri;
+			Uri absolute;
+			if (Uri.TryCreate(url, UriKind.Absolute, out absolute))
+				return absolute.AbsoluteUri;
+			return baseUrl.StartsWith("about:") ? url : new Uri(new Uri(baseUrl), url).AbsoluteUri;
 		}
 
 		internal static string Origin(string url)
