@@ -1040,7 +1040,7 @@ namespace AddOn.IxneTra
 				foreach (HTMLAnchorElement a in tocDoc.getElementsByTagName("A"))
 				{
 					string href = HtmlDocumentWrapper.GetAttributeValue(a, "href");
-					if (href != null && url.EqualsPlain(new Url(href))) 
+					if (href != null && url.EqualsPlain(new Url(a.href))) 
 					{
 						// open TOC if it's closed
 						if (a.parentNode != null) 
