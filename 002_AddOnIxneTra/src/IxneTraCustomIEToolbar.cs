@@ -181,10 +181,11 @@ namespace AddOn.IxneTra
 							}
 						}
 
-						// found local search cache file
+						// found local search cache file: the database is begun on the toolbar's
+						// thread, where its progress is shown
 						if (f != null)
 						{
-							this.GenerateDatabase(f);
+							this.BeginInvoke(new MethodInvoker(delegate { this.GenerateDatabase(f); }));
 						}
 						else if (this.mRemoteHelpSystemController != null && this.mLastDatabaseLocation != ((DispHTMLDocument)this.HTMLDocument).url)
 						{

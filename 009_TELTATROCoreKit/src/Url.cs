@@ -84,7 +84,7 @@ namespace TELTATRO.CoreKit
 
 		public IUrl AddFile(string relPath)
 		{
-			if (mPath == null && !mAddress.StartsWith(ResourcesScheme))
+			if ((mPath == null && !mAddress.StartsWith(ResourcesScheme)) || (mPath != null && relPath.IndexOfAny(new char[] { '?', '#' }) >= 0))
 				return new Url(new Uri(new Uri(AsFolderText()), relPath).AbsoluteUri);
 			if (mPath == null)
 				return new Url(AsFolderText() + relPath);
