@@ -11,7 +11,7 @@ status=0 passed=0 failed=0
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
 	home=$(mktemp -d)
 	log="$home/xunit.log"
-	HOME="$home" MONO_REGISTRY_PATH="$home/registry" xvfb-run -a mono "$runner" "$dll" -noshadow 2>&1 | tee "$log"
+	HOME="$home" MONO_REGISTRY_PATH="$home/registry" xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" "$dll" -noshadow 2>&1 | tee "$log"
 	[ "${PIPESTATUS[0]}" -eq 0 ] || status=1
 	line=$(grep -E "Total: [0-9]+" "$log" | tail -1)
 	total=$(echo "$line" | sed -E 's/.*Total: ([0-9]+).*/\1/')
