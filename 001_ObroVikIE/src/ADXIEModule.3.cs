@@ -73,7 +73,7 @@ namespace ObroVik.IE
 									// cleanup below still runs.
 									if (!string.IsNullOrEmpty(item.MenuText))
 									{
-										rootKeyMenu.CurrentKey.SetValue(null, item.MenuText);
+										rootKeyMenu.CurrentKey.SetValue(string.Empty, item.MenuText);
 
 										rootKeyMenu.CurrentKey.SetValue("MenuText", item.MenuText);
 										rootKeyMenu.CurrentKey.SetValue("HelpText", item.HelpText);
@@ -359,7 +359,7 @@ namespace ObroVik.IE
 				{
 					if (rootKeyMenu.CurrentKey != null && !string.IsNullOrEmpty(item.MenuText))
 					{
-						rootKeyMenu.CurrentKey.SetValue(null, item.MenuText);
+						rootKeyMenu.CurrentKey.SetValue(string.Empty, item.MenuText);
 
 						rootKeyMenu.CurrentKey.SetValue("MenuText", item.MenuText);
 						rootKeyMenu.CurrentKey.SetValue("HelpText", item.HelpText);

@@ -20,14 +20,14 @@ namespace IEHost
 		private const string BrowserHelperObjects = @"Software\Microsoft\Windows\CurrentVersion\Explorer\Browser Helper Objects";
 		private const string Toolbars = @"Software\Microsoft\Internet Explorer\Toolbar";
 
-		private Assembly mAddOn;
+		private Assembly[] mAddOns;
 		private WebBrowserClass mBrowser;
 		private List<object> mModules = new List<object>();
 		private Dictionary<Guid, ADXIEUserControl> mBands = new Dictionary<Guid, ADXIEUserControl>();
 
-		public Host(Assembly addOn)
+		public Host(params Assembly[] addOns)
 		{
-			mAddOn = addOn;
+			mAddOns = addOns;
 		}
 
 		public WebBrowserClass Browser { get { return mBrowser; } }
@@ -37,17 +37,33 @@ namespace IEHost
 		public Dictionary<Guid, ADXIEUserControl> Bands { get { return mBands; } }
 
 		/// <summary>
-		/// Calls the registration function ([ComRegisterFunction]) of every public class of the
-		/// assembly, or the one it inherits, with the class, as regasm does.
+		/// Registers every COM-visible class of the assembly for this user as regasm /codebase
+		/// does: its class key with the assembly, then the class's registration function
+		/// ([ComRegisterFunction], its own or inherited).
 		/// </summary>
 		public static void Register(Assembly assembly)
 		{
+			foreach (Type t in ComClasses(assembly))
+			{
+				using (RegistryKey inproc = Registry.CurrentUser.CreateSubKey(@"Software\Classes\CLSID\" + t.GUID.ToString("B") + @"\InprocServer32"))
+				{
+					inproc.SetValue("", "mscoree.dll");
+					inproc.SetValue("Class", t.FullName);
+					inproc.SetValue("Assembly", assembly.FullName);
+					inproc.SetValue("CodeBase", assembly.CodeBase);
+				}
+			}
 			CallRegistrationFunctions(assembly, typeof(ComRegisterFunctionAttribute));
 		}
 
+		/// <summary>
+		/// Calls the unregistration functions, then removes the class keys.
+		/// </summary>
 		public static void Unregister(Assembly assembly)
 		{
 			CallRegistrationFunctions(assembly, typeof(ComUnregisterFunctionAttribute));
+			foreach (Type t in ComClasses(assembly))
+				Registry.CurrentUser.DeleteSubKeyTree(@"Software\Classes\CLSID\" + t.GUID.ToString("B"), false);
 		}
 
 		/// <summary>
@@ -106,8 +122,9 @@ namespace IEHost
 		}
 
 		/// <summary>
-		/// Shows or hides a band, creating and siting it the first time it is shown; the band gets
-		/// at least the height it asks for.
+		/// Shows or hides a band, creating and siting it the first time it is shown: a toolbar in
+		/// the band area, an Explorer bar in the side pane. A toolbar gets at least the height it
+		/// asks for.
 		/// </summary>
 		private void ShowBand(Guid clsid, bool show)
 		{
@@ -119,34 +136,50 @@ namespace IEHost
 					return;
 				band = (ADXIEUserControl)Activator.CreateInstance(t);
 				mBands[clsid] = band;
-				((IObjectWithSite)band).SetSite(new BandSite(mBrowser, mBrowser.Frame.BandArea));
+				((IObjectWithSite)band).SetSite(new BandSite(mBrowser, band is ADXIEBar ? (Control)mBrowser.Frame.SidePane : mBrowser.Frame.BandArea));
 				DESKBANDINFO info = new DESKBANDINFO();
 				info.dwMask = 0x3F;
 				((IDeskBand)band).GetBandInfo(0, 0, ref info);
 				band.Height = Math.Max(band.Height, info.ptMinSize.y);
 			}
+			if (band is ADXIEBar && show)
+				mBrowser.Frame.SidePane.Visible = true;
 			((IDeskBand)band).ShowDW(show);
+			if (band is ADXIEBar && !show)
+				mBrowser.Frame.SidePane.Visible = false;
 		}
 
 		private Type FindClass(string clsid)
 		{
 			Guid guid = new Guid(clsid);
-			foreach (Type t in mAddOn.GetTypes())
+			foreach (Assembly addOn in mAddOns)
 			{
-				if (t.IsClass && !t.IsAbstract && t.IsDefined(typeof(GuidAttribute), false) && t.GUID == guid)
-					return t;
+				foreach (Type t in addOn.GetTypes())
+				{
+					if (t.IsClass && !t.IsAbstract && t.IsDefined(typeof(GuidAttribute), false) && t.GUID == guid)
+						return t;
+				}
 			}
 			return null;
 		}
 
-		private static void CallRegistrationFunctions(Assembly assembly, Type attribute)
+		private static List<Type> ComClasses(Assembly assembly)
 		{
+			List<Type> classes = new List<Type>();
 			foreach (Type t in assembly.GetExportedTypes())
 			{
 				ComVisibleAttribute visible = (ComVisibleAttribute)Attribute.GetCustomAttribute(t, typeof(ComVisibleAttribute), false)
 					?? (ComVisibleAttribute)Attribute.GetCustomAttribute(assembly, typeof(ComVisibleAttribute));
-				if (!t.IsClass || t.IsAbstract || (visible != null && !visible.Value))
-					continue;
+				if (t.IsClass && !t.IsAbstract && (visible == null || visible.Value))
+					classes.Add(t);
+			}
+			return classes;
+		}
+
+		private static void CallRegistrationFunctions(Assembly assembly, Type attribute)
+		{
+			foreach (Type t in ComClasses(assembly))
+			{
 				for (Type c = t; c != null; c = c.BaseType)
 				{
 					MethodInfo function = Array.Find(c.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), m => m.IsDefined(attribute, false));

@@ -1,5 +1,7 @@
-// Stand-in for Internet Explorer's frame window: an address box, the band area that toolbars are parented
-// into, the page area (window class "Internet Explorer_Server") and a status bar.
+// Stand-in for Internet Explorer's frame window: a menu (Tools with the add-ons' commands, View with their
+// Explorer bars), the command bar with the add-ons' buttons, an address box, the band area that toolbars
+// are parented into, a side pane for Explorer bars, the page area (window class "Internet Explorer_Server",
+// with the add-ons' context-menu items) and a status bar.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -17,6 +19,11 @@ namespace Interop.SHDocVw
 		private Panel mBandArea = new Panel();
 		private PageArea mPage;
 		private StatusStrip mStatusStrip = new StatusStrip();
+		private MenuStrip mMenu = new MenuStrip();
+		private ToolStripMenuItem mTools = new ToolStripMenuItem("Tools");
+		private ToolStripMenuItem mBars = new ToolStripMenuItem("Explorer Bars");
+		private ToolStrip mCommandBar = new ToolStrip();
+		private Panel mSidePane = new Panel { Dock = DockStyle.Left, Width = 200, Visible = false };
 		private ToolStripStatusLabel mStatus = new ToolStripStatusLabel();
 
 		public BrowserFrame(WebBrowserClass browser)
@@ -38,11 +45,35 @@ namespace Interop.SHDocVw
 			};
 			mStatusStrip.Items.Add(mStatus);
 
+			mMenu.Items.Add(mTools);
+			mMenu.Items.Add(new ToolStripMenuItem("View", null, mBars));
+			mPage.ContextMenuStrip = new ContextMenuStrip();
+
 			this.Controls.Add(mPage);
+			this.Controls.Add(mSidePane);
 			this.Controls.Add(mBandArea);
 			this.Controls.Add(mAddress);
+			this.Controls.Add(mCommandBar);
+			this.Controls.Add(mMenu);
 			this.Controls.Add(mStatusStrip);
 		}
+
+		/// <summary>
+		/// The Tools menu, where add-on commands have their items.
+		/// </summary>
+		public ToolStripMenuItem ToolsMenu { get { return mTools; } }
+
+		/// <summary>
+		/// The Explorer bars to show or hide (View menu).
+		/// </summary>
+		public ToolStripMenuItem BarsMenu { get { return mBars; } }
+
+		public ToolStrip CommandBar { get { return mCommandBar; } }
+
+		/// <summary>
+		/// The window that Explorer bars are parented into.
+		/// </summary>
+		public Panel SidePane { get { return mSidePane; } }
 
 		/// <summary>
 		/// The window that toolbar bands are parented into.

@@ -6,6 +6,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
+using Microsoft.Win32;
 using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Forms;
 using mshtml;
@@ -66,6 +68,80 @@ namespace Interop.SHDocVw
 			mFrame = new BrowserFrame(this);
 			mFrame.CreateControl();
 			mFrame.FormClosed += delegate { Fire("OnQuit"); };
+			LoadExtensions();
+		}
+
+		/// <summary>
+		/// Shows the add-ons' registered commands (buttons and Tools-menu items), context-menu items
+		/// and Explorer bars, for this user and the machine.
+		/// </summary>
+		private void LoadExtensions()
+		{
+			foreach (RegistryKey root in new RegistryKey[] { Registry.LocalMachine, Registry.CurrentUser })
+			{
+				ForEachKey(root, @"Software\Microsoft\Internet Explorer\Extensions", delegate(string name, RegistryKey key)
+				{
+					string script = key.GetValue("Script") as string;
+					if (script == null)
+						return;
+					string button = key.GetValue("ButtonText") as string, menu = key.GetValue("MenuText") as string;
+					if (button != null)
+						mFrame.CommandBar.Items.Add(button, null, delegate { RunScript(script, mWindow); });
+					if (menu != null)
+						mFrame.ToolsMenu.DropDownItems.Add(menu, null, delegate { RunScript(script, mWindow); });
+				});
+				ForEachKey(root, @"Software\Microsoft\Internet Explorer\MenuExt", delegate(string name, RegistryKey key)
+				{
+					string script = key.GetValue("") as string;
+					if (script != null)
+						mFrame.Page.ContextMenuStrip.Items.Add(name, null, delegate { RunScript(script, mWindow); });
+				});
+				ForEachKey(root, @"Software\Microsoft\Internet Explorer\Explorer Bars", delegate(string clsid, RegistryKey key)
+				{
+					string title = Registry.GetValue(@"HKEY_CURRENT_USER\Software\Classes\CLSID\" + clsid, "", null) as string
+						?? Registry.GetValue(@"HKEY_CLASSES_ROOT\CLSID\" + clsid, "", clsid) as string;
+					ToolStripMenuItem item = new ToolStripMenuItem(title) { CheckOnClick = true };
+					item.Click += delegate
+					{
+						object id = clsid, show = item.Checked, size = null;
+						ShowBrowserBar(ref id, ref show, ref size);
+					};
+					mFrame.BarsMenu.DropDownItems.Add(item);
+				});
+			}
+		}
+
+		private static void ForEachKey(RegistryKey root, string path, Action<string, RegistryKey> action)
+		{
+			using (RegistryKey key = root.OpenSubKey(path))
+			{
+				if (key == null)
+					return;
+				foreach (string name in key.GetSubKeyNames())
+				{
+					using (RegistryKey sub = key.OpenSubKey(name))
+						action(name, sub);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Does what a registered script page does, there being no script engine: it creates the
+		/// object the script names (the program's class of that name) and calls it with the window
+		/// and the index, then lets it go.
+		/// </summary>
+		public void RunScript(string scriptUrl, HTMLWindowClass window)
+		{
+			string script = File.ReadAllText(new Uri(scriptUrl).LocalPath);
+			Match progId = Regex.Match(script, "new ActiveXObject\\(\"([^\"]+)\"\\)");
+			Match call = Regex.Match(script, "\\.(\\w+)\\(parentwin, (\\d+)\\)");
+			Type type = null;
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+				type = type ?? assembly.GetType(progId.Groups[1].Value, false);
+			object instance = Activator.CreateInstance(type);
+			type.GetMethod(call.Groups[1].Value).Invoke(instance, new object[] { window, int.Parse(call.Groups[2].Value) });
+			if (instance is IDisposable)
+				((IDisposable)instance).Dispose();
 		}
 
 		public BrowserFrame Frame { get { return mFrame; } }

@@ -45,7 +45,7 @@ namespace IxneTra.Tests
 			// The first-run flag is written, and the settings live under the add-on's root.
 			Assert.Equal(1, Registry.GetValue(Settings, "LoadedOnce", null));
 			Assert.NotNull(Registry.GetValue(Settings + @"\SpreadTheWord", "LaunchCount", null));
-			Assert.Equal("TorbeTra Toolbar", Registry.GetValue(@"HKEY_CURRENT_USER\Software\Classes\CLSID\" + typeof(IEModule).GUID.ToString("B"), "", "TorbeTra Toolbar"));
+			Assert.Equal("TorbeTra Toolbar", Registry.GetValue(@"HKEY_CURRENT_USER\Software\Classes\CLSID\" + typeof(IEModule).GUID.ToString("B"), "", null));
 		}
 
 		[Fact]
