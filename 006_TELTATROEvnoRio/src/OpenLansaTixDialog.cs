@@ -35,7 +35,7 @@ namespace TELTATRO.EvnoRio {
 
     protected override void OnValidateInput(CancelEventArgs e) {
       if (!LansaTix.Shared.Open(mPassword.Text)) {
-        UA.ConfirmOK("The password is not correct, or the Vault file is damaged.");
+        UA.ConfirmOK("The password is not correct, or the Vault file is damaged.\n\n" + LansaTix.Shared.ExecContext.Status);
         DialogResult = DialogResult.Abort;
         return;
       }
