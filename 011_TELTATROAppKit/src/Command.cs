@@ -239,7 +239,7 @@ namespace TELTATRO.AppKit
 		private bool mInUpdate;
 		private bool mDroppingDown;
 
-		public CommandContext(Command command, object sender, bool inUpdate, bool droppingDown)
+		internal CommandContext(Command command, object sender, bool inUpdate, bool droppingDown)
 		{
 			mCommand = command;
 			mSender = sender;

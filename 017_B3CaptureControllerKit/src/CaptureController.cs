@@ -105,7 +105,7 @@ namespace B3.CaptureControllerKit
 		/// <summary>
 		/// Takes a capture of that kind; returns the file, or null when the user canceled.
 		/// </summary>
-		public string Capture(string kind)
+		private string Capture(string kind)
 		{
 			Rectangle area;
 			if (Setting("Delayed"))
