@@ -19,7 +19,6 @@ namespace ObroVik.IE
 		private const string strComponentCategorySubKey = "Component Categories";
 		private const string strManagedCategoryGuid = "{62C8FE65-4EBB-45e7-B440-6E39B2CDBF29}";
 		private const string strManagedCategoryDescription = ".NET Category";
-		private const int E_FAIL = unchecked((int)0x80004005);
 
 		/// <summary>
 		/// One helper for each subscription of a browser event; helpers are advised to the
@@ -185,18 +184,7 @@ namespace ObroVik.IE
 
 		public int GetSite(ref Guid riid, out IntPtr ppvSite)
 		{
-			ppvSite = IntPtr.Zero;
-			if (this.site == null)
-				return E_FAIL;
-			IntPtr unknown = Marshal.GetIUnknownForObject(this.site);
-			try
-			{
-				return Marshal.QueryInterface(unknown, ref riid, out ppvSite);
-			}
-			finally
-			{
-				Marshal.Release(unknown);
-			}
+			return Globals.QuerySite(this.site, ref riid, out ppvSite);
 		}
 
 		/// <summary>
@@ -259,17 +247,7 @@ namespace ObroVik.IE
 				}
 			}
 
-			this.shortcuts.Clear();
-			IContainer container = GetContainer();
-			if (container != null)
-			{
-				foreach (IComponent component in container.Components)
-				{
-					ADXIEKeyboardShortcut shortcut = component as ADXIEKeyboardShortcut;
-					if (shortcut != null && shortcut.ShortcutText.Length > 0)
-						this.shortcuts[Globals.ToUpperOBDELIXString(shortcut.ShortcutText)] = shortcut;
-				}
-			}
+			Globals.CollectShortcuts(GetContainer(), this.shortcuts);
 			if (this.shortcuts.Count > 0)
 			{
 				this.keyboardProc = new Win32.KeyboardHookProc(this.KeyboardProc);

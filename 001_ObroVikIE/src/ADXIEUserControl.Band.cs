@@ -12,7 +12,6 @@ namespace ObroVik.IE
     /// </summary>
     public partial class ADXIEUserControl
     {
-        private const int E_FAIL = unchecked((int)0x80004005);
         private const uint DBIM_MINSIZE = 0x1, DBIM_MAXSIZE = 0x2, DBIM_INTEGRAL = 0x4, DBIM_ACTUAL = 0x8, DBIM_TITLE = 0x10, DBIM_MODEFLAGS = 0x20;
         /// <summary>
         /// The service that gives the browser (SID_SWebBrowserApp), and the browser interface
@@ -61,18 +60,7 @@ namespace ObroVik.IE
 
         public int GetSite(ref Guid riid, out IntPtr ppvSite)
         {
-            ppvSite = IntPtr.Zero;
-            if (this.bandSite == null)
-                return E_FAIL;
-            IntPtr unknown = Marshal.GetIUnknownForObject(this.bandSite);
-            try
-            {
-                return Marshal.QueryInterface(unknown, ref riid, out ppvSite);
-            }
-            finally
-            {
-                Marshal.Release(unknown);
-            }
+            return Globals.QuerySite(this.bandSite, ref riid, out ppvSite);
         }
 
         /// <summary>
@@ -96,17 +84,7 @@ namespace ObroVik.IE
             this.nativeWindow = new InternalMessaging(GetType().FullName, this);
             this.sendAsyncProc = new Win32.SendAsyncProc(this.SendAsyncProcHandler);
 
-            this.shortcuts.Clear();
-            IContainer container = GetContainer();
-            if (container != null)
-            {
-                foreach (IComponent component in container.Components)
-                {
-                    ADXIEKeyboardShortcut shortcut = component as ADXIEKeyboardShortcut;
-                    if (shortcut != null && shortcut.ShortcutText.Length > 0)
-                        this.shortcuts[Globals.ToUpperOBDELIXString(shortcut.ShortcutText)] = shortcut;
-                }
-            }
+            Globals.CollectShortcuts(GetContainer(), this.shortcuts);
             int threadId = Win32.GetCurrentThreadId();
             this.keyboardProc1 = new Win32.KeyboardHookProc(this.GetMsgProc1);
             this.currentWndHook = Win32.SetWindowsHookEx((int)Win32.HookType.WH_KEYBOARD, this.keyboardProc1, IntPtr.Zero, threadId);

@@ -49,10 +49,5 @@ namespace B3.CoreKit
 			if (mCancel)
 				throw new ThreadUserAbortedException();
 		}
-
-		public bool Join(int milliseconds)
-		{
-			return mThread.Join(milliseconds);
-		}
 	}
 }
