@@ -280,6 +280,17 @@ namespace TELTATRO.AppKit
 				page.InitDialog();
 		}
 
+		/// <summary>
+		/// The pages are forms, and Mono's ShowDialog disables every open form: while the dialog is
+		/// shown they take input again.
+		/// </summary>
+		protected override void OnDialogVisible(EventArgs e)
+		{
+			base.OnDialogVisible(e);
+			foreach (Dialog page in mPages)
+				page.Enabled = true;
+		}
+
 		protected override void OnValidateInput(CancelEventArgs e)
 		{
 			foreach (Dialog page in mPages)

@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 
 namespace TorbeTra.Tests
@@ -11,7 +16,7 @@ namespace TorbeTra.Tests
 	/// </summary>
 	public class Answers : IDisposable
 	{
-		private Timer mTimer = new Timer { Interval = 50 };
+		private System.Windows.Forms.Timer mTimer = new System.Windows.Forms.Timer { Interval = 50 };
 		private Queue<Action<Form>> mSteps;
 		private Form mPending;
 
@@ -29,7 +34,7 @@ namespace TorbeTra.Tests
 			mTimer.Tick += delegate
 			{
 				Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal && x.Visible && x.DialogResult == DialogResult.None);
-				if (f == null || f == mPending || mSteps.Count == 0 || !Which(f))
+				if (f == null || f == mPending || mSteps.Count == 0 || !Which(f) || User.Busy)
 					return;
 				Seen.Add(f.Text + ": " + string.Join(" | ", Texts(f).ToArray()));
 				if (Before != null)
@@ -94,6 +99,62 @@ namespace TorbeTra.Tests
 		public void Dispose()
 		{
 			mTimer.Dispose();
+		}
+	}
+
+	/// <summary>
+	/// Real input through the X server (xdotool), as a user clicks and types: a control that is
+	/// disabled doesn't take it. The input is given in its order from a thread of its own while the
+	/// program's message loop goes on, so that it is handled as the user's is.
+	/// </summary>
+	public static class User
+	{
+		private static Task smInput = Task.FromResult(0);
+
+		/// <summary>
+		/// True while input is still being given.
+		/// </summary>
+		public static bool Busy { get { return !smInput.IsCompleted; } }
+
+		public static void Click(Control c, Rectangle area)
+		{
+			Point p = c.PointToScreen(new Point(area.X + area.Width / 2, area.Y + area.Height / 2));
+			Run("mousemove", p.X.ToString(), p.Y.ToString(), "click", "1");
+		}
+
+		public static void Click(Control c)
+		{
+			Click(c, c.ClientRectangle);
+		}
+
+		/// <summary>
+		/// Types the text; a tab and a new line are the Tab and Return keys.
+		/// </summary>
+		public static void Type(string text)
+		{
+			foreach (string part in Regex.Split(text, "([\\t\\n])"))
+			{
+				if (part == "\t" || part == "\n")
+					Key(part == "\t" ? "Tab" : "Return");
+				else if (part.Length > 0)
+					Run("type", "--delay", "40", part);
+			}
+		}
+
+		public static void Key(string key)
+		{
+			Run("key", key);
+		}
+
+		private static void Run(params string[] args)
+		{
+			ProcessStartInfo start = new ProcessStartInfo("xdotool", string.Join(" ", args.Select(a => "'" + a + "'").ToArray())) { UseShellExecute = false };
+			smInput = smInput.ContinueWith(delegate
+			{
+				using (Process p = Process.Start(start))
+					p.WaitForExit();
+				Thread.Sleep(100);
+			});
 		}
 	}
 }

@@ -106,24 +106,25 @@ namespace TorbeTra.Tests
 			VaultItem(5, 0).PerformClick();
 			Assert.Single(LansaTix.Shared.FormsRoot.ChildNodes);
 
-			using (Answers answers = new Answers(delegate(Form f)
-			{
-				DataGridView passwords = Grid(f, 1), cards = Grid(f, 2), forms = Grid(f, 3);
-				passwords.Rows.Add("example.org", "ann", "s3cret", "");
-				cards.Rows.Add("Visa card", "VISA", "4111", "12/30", "Ann", "123", "");
-				forms.CurrentCell = forms.Rows[0].Cells[0];
-				ObroVik.IE.Win32.SendMessage(forms.Handle, 0x100, (int)Keys.Delete, 0);
-				Combo(f, 0).SelectedIndex = 0;
-				f.DialogResult = DialogResult.OK;
-			}))
+			// The user's clicks and keys on the pages: a disabled page would take none of them.
+			using (Answers answers = new Answers(
+				f => User.Click(Tabs(f), Tabs(f).GetTabRect(1)),
+				f => { User.Click(Grid(f, 1), Grid(f, 1).GetCellDisplayRectangle(0, 0, false)); User.Type("example.org\tann\ts3cret\n"); },
+				f => User.Click(Tabs(f), Tabs(f).GetTabRect(2)),
+				f => { User.Click(Grid(f, 2), Grid(f, 2).GetCellDisplayRectangle(0, 0, false)); User.Type("Visa card\t\t4111\t12/30\tAnn\t123\n"); },
+				f => User.Click(Tabs(f), Tabs(f).GetTabRect(3)),
+				f => { User.Click(Grid(f, 3), Grid(f, 3).GetCellDisplayRectangle(0, 0, false)); User.Key("Delete"); },
+				f => User.Click(Tabs(f), Tabs(f).GetTabRect(0)),
+				f => User.Click(Combo(f, 0)),
+				f => User.Click(Combo(f, 0), new System.Drawing.Rectangle(0, Combo(f, 0).Height, Combo(f, 0).Width, Combo(f, 0).ItemHeight)),
+				f => User.Click(Find<Button>(f, "OK"))))
 				Click(VaultItem(1), answers);
 			Assert.Equal(int.MaxValue, LansaTix.Shared.MilliscondsToNextAutoClose);
 
-			using (Answers answers = new Answers(delegate(Form f)
-			{
-				Grid(f, 1).Rows.Add("other.org", "bob", "x", "");
-				f.DialogResult = DialogResult.Cancel;
-			}))
+			using (Answers answers = new Answers(
+				f => User.Click(Tabs(f), Tabs(f).GetTabRect(1)),
+				f => { User.Click(Grid(f, 1), Grid(f, 1).GetCellDisplayRectangle(1, 0, false)); User.Type("bob\n"); },
+				f => User.Click(Find<Button>(f, "Cancel"))))
 				Click(VaultItem(1), answers);
 
 			LansaTix.Shared.Close();
@@ -146,24 +147,28 @@ namespace TorbeTra.Tests
 			Assert.Equal("4111", ((HTMLInputElement)pw.Tag).value);
 		}
 
+		private static TabControl Tabs(Form f)
+		{
+			return f.Controls.OfType<TabControl>().Single();
+		}
+
 		private static DataGridView Grid(Form f, int tab)
 		{
-			TabControl tabs = f.Controls.OfType<TabControl>().Single();
-			return Find<DataGridView>(tabs.TabPages[tab]);
+			return Find<DataGridView>(Tabs(f).TabPages[tab]);
 		}
 
 		private static ComboBox Combo(Form f, int tab)
 		{
-			return Find<ComboBox>(f.Controls.OfType<TabControl>().Single().TabPages[tab]);
+			return Find<ComboBox>(Tabs(f).TabPages[tab]);
 		}
 
-		private static T Find<T>(Control c) where T : Control
+		private static T Find<T>(Control c, string text = null) where T : Control
 		{
 			foreach (Control child in c.Controls)
 			{
-				if (child is T)
+				if (child is T && (text == null || child.Text == text))
 					return (T)child;
-				T found = Find<T>(child);
+				T found = Find<T>(child, text);
 				if (found != null)
 					return found;
 			}
