@@ -84,7 +84,8 @@ namespace ObroVik.IE
 
 			/// <summary>
 			/// The disposed flag makes repeated calls harmless. DestroyHandle is skipped when no
-			/// handle was created or it is already gone.
+			/// handle was created or it is already gone, and in the finalizer, whose thread does
+			/// not own the window.
 			/// </summary>
 			private void Dispose(bool disposing)
 			{
@@ -92,7 +93,7 @@ namespace ObroVik.IE
 				{
 					this.disposed = true;
 					this.tmTicker.Enabled = false;
-					if (!Handle.Equals((IntPtr)0))
+					if (disposing && !Handle.Equals((IntPtr)0))
 						this.DestroyHandle();
 				}
 			}

@@ -1027,11 +1027,12 @@ namespace ObroVik.IE
                  GC.SuppressFinalize(this);
              }
              /// <summary>
-             /// disposed is set whether or not a handle existed, so repeated calls do nothing.
+             /// disposed is set whether or not a handle existed, so repeated calls do nothing. The
+             /// finalizer's thread does not own the window: it leaves the handle.
              /// </summary>
              private void Dispose(bool disposing) {
                  if(!this.disposed) {
-                     if (!this.Handle.Equals(IntPtr.Zero)) {
+                     if (disposing && !this.Handle.Equals(IntPtr.Zero)) {
 						 this.DestroyHandle();
 					 }
                  }

@@ -117,7 +117,7 @@ namespace TELTATRO.AppKit
 		{
 			public MessageDialog(string text, MessageBoxButtons buttons)
 			{
-				FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, AutoSize = true, Padding = new Padding(8) };
+				FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoSize = true, Padding = new Padding(8) };
 				panel.Controls.Add(new Label { AutoSize = true, MaximumSize = new Size(480, 0), Text = text });
 				FlowLayoutPanel row = new FlowLayoutPanel { AutoSize = true };
 				if (buttons == MessageBoxButtons.YesNo)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -124,7 +125,9 @@ namespace B3.HelpViewerKit
 			{
 				Url = url.ToString(),
 				Title = title != null ? WebUtility.HtmlDecode(title.InnerText).Trim() : url.ToString(),
-				Text = WebUtility.HtmlDecode(body.InnerText)
+				// Each piece of text stays a word of its own, so that the words of neighbouring
+				// elements don't run together.
+				Text = WebUtility.HtmlDecode(string.Join(" ", body.DescendantsAndSelf().Where(n => n.NodeType == HtmlNodeType.Text).Select(n => n.InnerText).ToArray()))
 			};
 		}
 

@@ -87,7 +87,19 @@ namespace B3.HelpViewerKit
 			mHits.Items.Clear();
 			if (HelpSystem == null)
 				return;
-			foreach (TopicEntry hit in HelpSystem.Search(query))
+			List<TopicEntry> hits;
+			try
+			{
+				hits = HelpSystem.Search(query);
+			}
+			catch (Exception e)
+			{
+				// A database that is gone (Clear Search Databases) is built again when the help
+				// system is opened again.
+				new UserAssistent(this).ReportException("Searching failed: " + e.Message);
+				return;
+			}
+			foreach (TopicEntry hit in hits)
 				mHits.Items.Add(hit);
 			if (mHits.Items.Count > 0)
 				mHits.SelectedIndex = 0;

@@ -54,8 +54,15 @@ namespace System.Data.SqlServerCe
 
 		internal SqliteConnection Connection { get { return mConnection; } }
 
+		/// <summary>
+		/// Opens the database file; one that is gone is an error, as SQL Server Compact creates
+		/// files only through SqlCeEngine.
+		/// </summary>
 		public void Open()
 		{
+			string file = new SqliteConnectionStringBuilder(mConnection.ConnectionString).DataSource;
+			if (!File.Exists(file))
+				throw new SqlCeException("The database file cannot be found: " + file, null);
 			mConnection.Open();
 		}
 

@@ -86,7 +86,8 @@ namespace IxneTra.Tests
 				Toolbar.Raise(combo, "OnKeyDown", new KeyEventArgs(Keys.Enter));
 				Assert.True(answers.Done);
 			}
-			Assert.Equal(new string[] { "Alpha: feeding cats", "Beta: walking dogs" }, titles);
+			// Alpha has the word only in its text, after a heading.
+			Assert.Equal(new string[] { "Alpha: feeding pets", "Beta: walking dogs" }, titles);
 			Pump.Until(() => mT.Host.Browser.Window.Frames[1].Document.url.EndsWith("/b.htm"));
 			Assert.Equal("c?ts", ((string[])Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\AppDataLow\Software\TorbeTra Software\IxneTra").GetValue("SearchPhrases"))[0]);
 
@@ -95,6 +96,23 @@ namespace IxneTra.Tests
 			clear.PerformClick();
 			Assert.False(DatabaseImporter.CacheFolder.DoesDirectoryExist());
 			Assert.False(mT.Item<ToolsClearDatabasesCommand>().Enabled);
+
+			// A search in the database that is gone is reported, and the browser stays. The search
+			// dialog, shown again, is closed after the report.
+			using (Answers answers = new Answers(delegate(Form f)
+			{
+				WebHelpSearchDialog search = System.Windows.Forms.Application.OpenForms.OfType<WebHelpSearchDialog>().Single();
+				search.BeginInvoke(new MethodInvoker(search.CloseDialog));
+				f.DialogResult = DialogResult.OK;
+			}))
+			{
+				ToolStripComboBox combo = (ToolStripComboBox)mT.Item<HelpQuickSearchCommand>();
+				Toolbar.Raise(combo, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+				Assert.True(answers.Done);
+				Assert.Contains("Searching failed: The database file cannot be found", answers.Seen[0]);
+			}
+			Assert.False(mT.Bar.IsDisposed);
+			Assert.True(mT.Host.Browser.Frame.Visible);
 		}
 
 		[Fact]

@@ -128,5 +128,18 @@ namespace TorbeTra.Tests
 			Assert.Equal(IntPtr.Zero, module.NativeWindowHandle);
 			module.Dispose();
 		}
+
+		[Fact]
+		public void TheFinalizerOfAModulesWindowLeavesItQuietly()
+		{
+			TestModule module = new TestModule();
+			((IObjectWithSite)module).SetSite(new BrowserDouble());
+			// What the finalizer thread does for a module let go while sited: on Mono an exception
+			// there ends the process.
+			object window = typeof(ADXIEModule).GetField("nativeWindow", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(module);
+			window.GetType().GetMethod("Finalize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, null);
+			((IObjectWithSite)module).SetSite(null);
+			module.Dispose();
+		}
 	}
 }
