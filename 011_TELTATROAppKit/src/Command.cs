@@ -65,7 +65,7 @@ namespace TELTATRO.AppKit
 		public virtual Image AlternateImage { get { return Image; } }
 
 		/// <summary>
-		/// Image when there is one, else the title.
+		/// Image when there is one, else the title; in a drop-down an item with an image shows its title too.
 		/// </summary>
 		public virtual ToolStripItemDisplayStyle DisplayStyle
 		{
@@ -117,7 +117,7 @@ namespace TELTATRO.AppKit
 				item.Text = MenuTitle;
 			item.ToolTipText = ToolTipText;
 			item.Image = Image;
-			item.DisplayStyle = DisplayStyle;
+			item.DisplayStyle = target is ToolStripDropDown && DisplayStyle == ToolStripItemDisplayStyle.Image ? ToolStripItemDisplayStyle.ImageAndText : DisplayStyle;
 			item.Tag = this;
 			if (!(this is MenuCommand))
 				item.Click += delegate { CommandRouter.TryInvoke(firstResponder, item, this); };

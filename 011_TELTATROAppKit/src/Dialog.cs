@@ -323,7 +323,7 @@ namespace TELTATRO.AppKit
 		public AboutDialog()
 		{
 			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
-			Label title = new Label { AutoSize = true, Text = (GlobalVariables.ProgramTitle ?? "") + " " + GetType().Assembly.GetName().Version };
+			Label title = new Label { AutoSize = true, Text = (GlobalVariables.ProgramTitle ?? "") + " " + Application.Shared.GetType().Assembly.GetName().Version };
 			mPicture.SizeMode = PictureBoxSizeMode.AutoSize;
 			mPicture.Location = new Point(8, 8);
 			FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, AutoSize = true };

@@ -133,12 +133,14 @@ namespace TELTATRO.CheckForUpdatesKit
 
 		/// <summary>
 		/// Checks while the user waits: says when the application is up to date, reports a
-		/// failed check, or offers to view the new releases. Cancel while checking aborts.
+		/// failed check, or offers to view the new releases. Cancel while checking aborts the check;
+		/// nothing reaches the closed dialog.
 		/// </summary>
 		public DialogResult RunCheckDialog(Control owner)
 		{
 			List<UpdateInfo> updates = null;
 			Exception error = null;
+			bool closed = false;
 			using (CheckingDialog dlg = new CheckingDialog())
 			{
 				Thread worker = new Thread(delegate()
@@ -151,12 +153,22 @@ namespace TELTATRO.CheckForUpdatesKit
 					{
 						error = e;
 					}
-					dlg.BeginInvoke(new MethodInvoker(delegate { dlg.DialogResult = DialogResult.OK; }));
+					lock (dlg)
+					{
+						if (!closed)
+							dlg.BeginInvoke(new MethodInvoker(delegate { dlg.DialogResult = DialogResult.OK; }));
+					}
 				});
 				worker.IsBackground = true;
 				dlg.Shown += delegate { worker.Start(); };
-				if (dlg.Run(owner) == DialogResult.Cancel)
+				DialogResult r = dlg.Run(owner);
+				lock (dlg)
+					closed = true;
+				if (r == DialogResult.Cancel)
+				{
+					worker.Abort();
 					return DialogResult.Cancel;
+				}
 			}
 			UserAssistent ua = new UserAssistent(owner);
 			if (error != null)

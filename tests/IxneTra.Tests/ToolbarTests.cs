@@ -75,6 +75,8 @@ namespace IxneTra.Tests
 			Search("cats");
 			Assert.Equal("http://www.google.com/search?q=cats", mT.Location);
 
+			// In the drop-down the engine's title is shown beside its image, where the item takes the click.
+			Assert.Equal(ToolStripItemDisplayStyle.ImageAndText, mT.Item<ToolsUseYahooCommand>().DisplayStyle);
 			mT.Item<ToolsUseYahooCommand>().PerformClick();
 			((ToolStripComboBox)mT.Item<HelpQuickSearchCommand>()).Text = "dogs";
 			mT.Item<HelpDoSearchCommand>().PerformClick();

@@ -204,6 +204,31 @@ namespace TorbeTra.Tests
 		}
 
 		[Fact]
+		public void CancelEndsASlowCheckAndTheBrowserStays()
+		{
+			SetFeed("updates/same.xml");
+			TestKitToolbar toolbar = Start();
+			Pump.Until(() => false, 1000, allowTimeout: true);
+			// A named pipe is a feed that answers only when something is written to it.
+			string feed = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "slow-feed-" + Guid.NewGuid().ToString("N"));
+			System.Diagnostics.Process.Start("mkfifo", feed).WaitForExit();
+			Microsoft.Win32.Registry.SetValue(@"HKEY_CURRENT_USER\Software\AppDataLow\Software\TorbeTra Software\KitTest\Updates", "FeedUrl", new Uri(feed).AbsoluteUri);
+			using (Answers answers = new Answers(DialogResult.Cancel))
+			{
+				toolbar.Item<MiscCheckForUpdatesCommand>().PerformClick();
+				Assert.Equal("Check for Updates: Checking for updates...", Assert.Single(answers.Seen));
+			}
+			// The feed answers after the dialog has gone: nothing more is shown, and the browser stays.
+			using (Answers answers = new Answers(DialogResult.OK))
+			{
+				System.IO.File.WriteAllText(feed, System.IO.File.ReadAllText(MshtmlKitTests.DataPath("updates/newer.xml")));
+				Pump.Until(() => false, 1000, allowTimeout: true);
+				Assert.Empty(answers.Seen);
+			}
+			Assert.True(mHost.Browser.Frame.Visible);
+		}
+
+		[Fact]
 		public void BackgroundCheckPromptsAndRetryWaitsADay()
 		{
 			SetFeed("updates/newer.xml");
