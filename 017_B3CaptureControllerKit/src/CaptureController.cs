@@ -21,7 +21,7 @@ namespace B3.CaptureControllerKit
 	/// </summary>
 	public class CaptureController : ResponderController, IResponderController, IDisposable
 	{
-		private const int Delay = 3000;
+		private const int Delay = 3000, MenuCloseDelay = 300;
 		private CaptureViewer mViewer;
 
 		public CaptureController(IResponder r) : base(r)
@@ -76,7 +76,10 @@ namespace B3.CaptureControllerKit
 			{
 				string last = Registry.Shared == null ? null : Registry.Shared.GetString("Capture/LastFile", null);
 				if (cc.InUpdate)
-					return cc.Enabled = last != null && File.Exists(last);
+				{
+					cc.Enabled = last != null && File.Exists(last);
+					return true;
+				}
 				ShowCapture(last);
 				return true;
 			}
@@ -84,8 +87,11 @@ namespace B3.CaptureControllerKit
 			if (!(c is FileNewCaptureLastCommand) && !c.GetType().Name.StartsWith("FileNewCapture"))
 				return false;
 			if (cc.InUpdate)
-				return cc.Enabled = kind != null && (kind != typeof(FileNewCaptureActiveWindowCommand).Name || PresetWindow != IntPtr.Zero)
+			{
+				cc.Enabled = kind != null && (kind != typeof(FileNewCaptureActiveWindowCommand).Name || PresetWindow != IntPtr.Zero)
 					&& (kind != typeof(FileNewCaptureActiveWindowWithoutFrameCommand).Name || PresetWebPage != IntPtr.Zero);
+				return true;
+			}
 			Capture(kind);
 			return true;
 		}
@@ -107,26 +113,29 @@ namespace B3.CaptureControllerKit
 		/// </summary>
 		private string Capture(string kind)
 		{
-			Rectangle area;
-			if (Setting("Delayed"))
-				Wait(Delay);
+			Bitmap bitmap;
+			// The screen is copied once the menu has closed and what it covered is painted again.
+			Wait(Setting("Delayed") ? Delay : MenuCloseDelay);
 			if (kind == typeof(FileNewCaptureRegionCommand).Name)
 			{
 				using (RegionSelector selector = new RegionSelector(Setting("Magnifier")))
 				{
 					if (selector.ShowDialog() != DialogResult.OK)
 						return null;
-					area = selector.Region;
+					bitmap = selector.CopyRegion();
 				}
 			}
 			else
-				area = Area(kind);
-
-			string file;
-			using (Bitmap bitmap = new Bitmap(Math.Max(1, area.Width), Math.Max(1, area.Height)))
 			{
+				Rectangle area = Area(kind);
+				bitmap = new Bitmap(Math.Max(1, area.Width), Math.Max(1, area.Height));
 				using (Graphics g = Graphics.FromImage(bitmap))
 					g.CopyFromScreen(area.Location, Point.Empty, bitmap.Size);
+			}
+
+			string file;
+			using (bitmap)
+			{
 				if (Setting("Sound"))
 					SystemSounds.Asterisk.Play();
 				FileSystem.Shared.CreateDirectory(CapturesFolder);

@@ -45,6 +45,16 @@ namespace B3.CaptureControllerKit
 		}
 
 		/// <summary>
+		/// The region dragged out, cut from the picture of the screen that the selector shows.
+		/// </summary>
+		public Bitmap CopyRegion()
+		{
+			Rectangle r = Region;
+			r.Offset(-Left, -Top);
+			return mScreen.Clone(r, mScreen.PixelFormat);
+		}
+
+		/// <summary>
 		/// Whether the zoomed view shows now.
 		/// </summary>
 		public bool MagnifierShown

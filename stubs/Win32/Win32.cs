@@ -229,7 +229,8 @@ namespace ObroVik.IE
 		}
 
 		/// <summary>
-		/// The window's rectangle in screen coordinates.
+		/// The window's rectangle in screen coordinates; a top-level window has no frame here, since
+		/// no window manager draws one.
 		/// </summary>
 		public static bool GetWindowRect(IntPtr hWnd, out RECT rect)
 		{
@@ -237,7 +238,7 @@ namespace ObroVik.IE
 			Control c = Control.FromHandle(hWnd);
 			if (c == null)
 				return false;
-			System.Drawing.Rectangle r = c.Parent == null ? c.Bounds : c.Parent.RectangleToScreen(c.Bounds);
+			System.Drawing.Rectangle r = c.Parent == null ? c.RectangleToScreen(c.ClientRectangle) : c.Parent.RectangleToScreen(c.Bounds);
 			rect.left = r.Left;
 			rect.top = r.Top;
 			rect.right = r.Right;

@@ -51,16 +51,27 @@ namespace IxneTra.Tests
 		[Fact]
 		public void EachCaptureSavesAPictureOfItsArea()
 		{
-			Assert.Equal(mT.Host.Browser.Frame.Bounds.Size, Take<FileNewCaptureActiveWindowCommand>());
+			// Before the first capture there is nothing to repeat or restore.
+			TELTATRO.CoreKit.Registry.Shared.Set("Capture/LastKind", (string)null);
+			TELTATRO.CoreKit.Registry.Shared.Set("Capture/LastFile", (string)null);
+			Assert.False(Shown<FileNewCaptureLastCommand>().Enabled);
+			Assert.False(Shown<FileNewCaptureRestoreLastCommand>().Enabled);
+
+			Assert.Equal(mT.Host.Browser.Frame.ClientSize, Take<FileNewCaptureActiveWindowCommand>());
+			Assert.True(Shown<FileNewCaptureLastCommand>().Enabled);
+			Assert.True(Shown<FileNewCaptureRestoreLastCommand>().Enabled);
 			Assert.Equal(mT.Host.Browser.Frame.Page.Size, Take<FileNewCaptureActiveWindowWithoutFrameCommand>());
 			Assert.Equal(Screen.PrimaryScreen.Bounds.Size, Take<FileNewCaptureFullScreenCommand>());
 			Assert.Equal(Screen.PrimaryScreen.WorkingArea.Size, Take<FileNewCaptureFullScreenWithoutTaskBarCommand>());
 			Assert.Equal(Screen.PrimaryScreen.WorkingArea.Size, Take<FileNewCaptureLastCommand>());
 			Assert.StartsWith(CaptureController.CapturesFolder.ToFileSystemPath(), Last);
 
-			using (Answers answers = new Answers(Drag(new Point(100, 100), new Point(300, 250))))
+			using (Answers answers = new Answers(Drag(new Point(100, 100), new Point(300, 250), s => s.Refresh())))
 				Assert.Equal(new Size(200, 150), Take<FileNewCaptureRegionCommand>());
 			string region = Last;
+			// The selector's red line is not in the picture.
+			using (Bitmap picture = new Bitmap(region))
+				Assert.NotEqual(Color.Red.ToArgb(), picture.GetPixel(0, 0).ToArgb());
 			using (Answers answers = new Answers(f => Toolbar.Raise(f, "OnKeyDown", new KeyEventArgs(Keys.Escape))))
 				mT.Item<FileNewCaptureRegionCommand>().PerformClick();
 			Assert.Equal(region, Last);
@@ -69,14 +80,22 @@ namespace IxneTra.Tests
 			Assert.Equal(region, System.Windows.Forms.Application.OpenForms.OfType<CaptureViewer>().Single().File);
 		}
 
-		private bool Checked<T>()
+		/// <summary>
+		/// The item of the Capture menu as it shows when the menu drops down.
+		/// </summary>
+		private ToolStripMenuItem Shown<T>()
 		{
 			CommandRouter.UpdateUINow(mT.Bar);
 			ToolStripDropDownItem menu = (ToolStripDropDownItem)mT.Item<MenuCaptureCommand>();
 			menu.ShowDropDown();
-			bool on = menu.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Tag is T).Checked;
+			ToolStripMenuItem item = menu.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Tag is T);
 			menu.HideDropDown();
-			return on;
+			return item;
+		}
+
+		private bool Checked<T>()
+		{
+			return Shown<T>().Checked;
 		}
 
 		[Fact]
