@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -10,15 +9,14 @@ namespace ExampleAddOn
 {
 	/// <summary>
 	/// An example module: its command ("Count Links", a button and a Tools-menu item) and its
-	/// context-menu item ("Mark Page") work on the page's document; F9 and messages to its message
-	/// window are noted in Log; its Explorer bar lists the pages shown.
+	/// context-menu item ("Mark Page") work on the page's document; they, F9 and messages to its
+	/// message window tell what they did in the browser's status bar; its Explorer bar lists the
+	/// pages shown.
 	/// </summary>
 	[Guid("2B4E6C8A-1D3F-4A5B-9C7E-0F1A2B3C4D51"), ComVisible(true)]
 	public class ExampleModule : ADXIEModule
 	{
 		private Container components = new Container();
-
-		public List<string> Log = new List<string>();
 
 		public ExampleModule()
 		{
@@ -29,7 +27,7 @@ namespace ExampleAddOn
 			command.CommandGuid = "{2B4E6C8A-1D3F-4A5B-9C7E-0F1A2B3C4D52}";
 			command.OnClick += delegate(object sender, object htmlDoc)
 			{
-				Log.Add("links: " + ((IHTMLDocument3)htmlDoc).getElementsByTagName("a").length);
+				Show("links: " + ((IHTMLDocument3)htmlDoc).getElementsByTagName("a").length);
 			};
 			Commands.Add(command);
 
@@ -38,7 +36,7 @@ namespace ExampleAddOn
 			mark.OnClick += delegate(object sender, object htmlDoc)
 			{
 				((IHTMLDocument2)htmlDoc).body.setAttribute("exampleMarked", "yes", 0);
-				Log.Add("marked");
+				Show("marked");
 			};
 			ContextMenu.Add(mark);
 
@@ -52,9 +50,14 @@ namespace ExampleAddOn
 
 			ADXIEKeyboardShortcut shortcut = new ADXIEKeyboardShortcut(components);
 			shortcut.ShortcutText = "F9";
-			shortcut.OnAction += delegate { Log.Add("F9"); };
+			shortcut.OnAction += delegate { Show("F9"); };
 
-			OnSendMessage += delegate(ADXIESendMessageEventArgs e) { Log.Add("message " + e.Message); };
+			OnSendMessage += delegate(ADXIESendMessageEventArgs e) { Show("message " + e.Message); };
+		}
+
+		private void Show(string text)
+		{
+			((Interop.SHDocVw.WebBrowser)IEObj).StatusText = text;
 		}
 
 		public override IContainer GetContainer()

@@ -35,6 +35,7 @@ namespace Interop.SHDocVw
 		int HWND { get; }
 		object Document { get; }
 		string LocationURL { get; }
+		string StatusText { get; set; }
 		void Navigate(string URL, ref object Flags, ref object TargetFrameName, ref object PostData, ref object Headers);
 		void ExecWB(global::SHDocVw.OLECMDID cmdID, global::SHDocVw.OLECMDEXECOPT cmdexecopt, ref object pvaIn, ref object pvaOut);
 		void ShowBrowserBar(ref object pvaClsid, ref object pvarShow, ref object pvarSize);
@@ -81,10 +82,13 @@ namespace Interop.SHDocVw
 			{
 				ForEachKey(root, @"Software\Microsoft\Internet Explorer\Extensions", delegate(string name, RegistryKey key)
 				{
-					string script = key.GetValue("Script") as string;
+					string script = key.GetValue("Script") as string, band = key.GetValue("BandCLSID") as string;
+					string button = key.GetValue("ButtonText") as string, menu = key.GetValue("MenuText") as string;
+					// An Explorer bar's button does what the bar's item in View > Explorer Bars does.
+					if (band != null && button != null)
+						mFrame.CommandBar.Items.Add(button, null, delegate { mFrame.BarsMenu.DropDownItems[new Guid(band).ToString("B")].PerformClick(); });
 					if (script == null)
 						return;
-					string button = key.GetValue("ButtonText") as string, menu = key.GetValue("MenuText") as string;
 					if (button != null)
 						mFrame.CommandBar.Items.Add(button, null, delegate { RunScript(script, mWindow); });
 					if (menu != null)
@@ -100,7 +104,7 @@ namespace Interop.SHDocVw
 				{
 					string title = Registry.GetValue(@"HKEY_CURRENT_USER\Software\Classes\CLSID\" + clsid, "", null) as string
 						?? Registry.GetValue(@"HKEY_CLASSES_ROOT\CLSID\" + clsid, "", clsid) as string;
-					ToolStripMenuItem item = new ToolStripMenuItem(title) { CheckOnClick = true };
+					ToolStripMenuItem item = new ToolStripMenuItem(title) { CheckOnClick = true, Name = new Guid(clsid).ToString("B") };
 					item.Click += delegate
 					{
 						object id = clsid, show = item.Checked, size = null;
@@ -188,6 +192,12 @@ namespace Interop.SHDocVw
 		{
 			if (ShowBand != null)
 				ShowBand(new Guid((string)pvaClsid), pvarShow == null || (bool)pvarShow);
+		}
+
+		public string StatusText
+		{
+			get { return mFrame.Status.Text; }
+			set { SetStatusText(value); }
 		}
 
 		/// <summary>

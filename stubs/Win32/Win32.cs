@@ -285,6 +285,7 @@ namespace ObroVik.IE
 		{
 			private KeyboardHookProc mProc;
 			private int mThreadId;
+			private HashSet<int> mDown = new HashSet<int>();
 
 			public KeyboardHook(KeyboardHookProc proc, int threadId)
 			{
@@ -297,8 +298,14 @@ namespace ObroVik.IE
 				const int WM_KEYDOWN = 0x100, WM_KEYUP = 0x101, WM_SYSKEYDOWN = 0x104, WM_SYSKEYUP = 0x105;
 				if ((m.Msg != WM_KEYDOWN && m.Msg != WM_KEYUP && m.Msg != WM_SYSKEYDOWN && m.Msg != WM_SYSKEYUP) || GetCurrentThreadId() != mThreadId)
 					return false;
-				// A key going up has the previous-state and transition bits set.
-				IntPtr lParam = m.Msg == WM_KEYUP || m.Msg == WM_SYSKEYUP ? new IntPtr(m.LParam.ToInt32() | unchecked((int)0xC0000000)) : m.LParam;
+				// Bit 30 tells that the key was down before, bit 31 that it goes up. Mono sets bit 30 on
+				// every key-down, so the keys that are down are kept here: only a repeat has it.
+				bool up = m.Msg == WM_KEYUP || m.Msg == WM_SYSKEYUP;
+				int key = m.WParam.ToInt32();
+				int bits = up ? unchecked((int)0xC0000000) : (mDown.Add(key) ? 0 : 0x40000000);
+				if (up)
+					mDown.Remove(key);
+				IntPtr lParam = new IntPtr((m.LParam.ToInt32() & 0x3FFFFFFF) | bits);
 				return mProc(0, m.WParam, lParam) != 0;
 			}
 		}

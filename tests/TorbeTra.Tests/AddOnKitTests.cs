@@ -221,7 +221,8 @@ namespace TorbeTra.Tests
 			// The feed answers after the dialog has gone: nothing more is shown, and the browser stays.
 			using (Answers answers = new Answers(DialogResult.OK))
 			{
-				System.IO.File.WriteAllText(feed, System.IO.File.ReadAllText(MshtmlKitTests.DataPath("updates/newer.xml")));
+				// Written by another process: Mono's own sharing check would refuse a second opening of the pipe here.
+				System.Diagnostics.Process.Start("cp", "\"" + MshtmlKitTests.DataPath("updates/newer.xml") + "\" \"" + feed + "\"").WaitForExit();
 				Pump.Until(() => false, 1000, allowTimeout: true);
 				Assert.Empty(answers.Seen);
 			}

@@ -110,7 +110,7 @@ namespace TorbeTra.Tests
 			timer.Tick += delegate
 			{
 				if (++ticks == 1)
-					Win32.PostMessage(Toolbar.Handle, 0x100, new IntPtr((int)Keys.F7), new IntPtr(1));
+					Win32.PostMessage(Toolbar.Handle, 0x100, new IntPtr((int)Keys.F7), new IntPtr(0x40490001));
 				else if (Toolbar.Shortcuts > 0 || ticks > 100)
 				{
 					timer.Stop();

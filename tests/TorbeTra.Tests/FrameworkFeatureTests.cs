@@ -39,11 +39,14 @@ namespace TorbeTra.Tests
 		public void CommandsAndContextMenuItemsRunWithThePagesDocument()
 		{
 			mHost.Browser.Frame.CommandBar.Items.Cast<ToolStripItem>().Single(i => i.Text == "Count Links").PerformClick();
+			Assert.Equal("links: 1", mHost.Browser.StatusText);
+			mHost.Browser.StatusText = "";
 			mHost.Browser.Frame.ToolsMenu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Count Links").PerformClick();
-			Assert.Equal(new string[] { "links: 1", "links: 1" }, Module.Log.ToArray());
+			Assert.Equal("links: 1", mHost.Browser.StatusText);
 
 			mHost.Browser.Frame.Page.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text.Equals("Mark Page", StringComparison.OrdinalIgnoreCase)).PerformClick();
 			Assert.Equal("yes", mHost.Browser.Window.Document.body.getAttribute("exampleMarked", 0));
+			Assert.Equal("marked", mHost.Browser.StatusText);
 		}
 
 		[Fact]
@@ -51,7 +54,8 @@ namespace TorbeTra.Tests
 		{
 			ToolStripMenuItem item = (ToolStripMenuItem)mHost.Browser.Frame.BarsMenu.DropDownItems[0];
 			Assert.Equal("Pages Shown", item.Text);
-			item.PerformClick();
+			// The bar's button on the command bar shows it; its View menu item hides it.
+			mHost.Browser.Frame.CommandBar.Items.Cast<ToolStripItem>().Single(i => i.Text == "Pages Shown").PerformClick();
 			ExampleBar bar = (ExampleBar)mHost.Bands[typeof(ExampleBar).GUID];
 			Assert.Same(mHost.Browser.Frame.SidePane, bar.Parent);
 			Assert.True(bar.Visible);
@@ -68,15 +72,15 @@ namespace TorbeTra.Tests
 		public void TheModulesShortcutAndMessagesReachIt()
 		{
 			Win32.PostMessage(Module.NativeWindowHandle, 0x0400 + 123, IntPtr.Zero, IntPtr.Zero);
-			Pump.Until(() => Module.Log.Contains("message 1147"));
+			Pump.Until(() => mHost.Browser.StatusText == "message 1147");
 
 			Timer timer = new Timer { Interval = 50 };
 			int ticks = 0;
 			timer.Tick += delegate
 			{
 				if (++ticks == 1)
-					Win32.PostMessage(mHost.Browser.Frame.Page.Handle, 0x100, new IntPtr((int)Keys.F9), new IntPtr(1));
-				else if (Module.Log.Contains("F9") || ticks > 100)
+					Win32.PostMessage(mHost.Browser.Frame.Page.Handle, 0x100, new IntPtr((int)Keys.F9), new IntPtr(0x404B0001));
+				else if (mHost.Browser.StatusText == "F9" || ticks > 100)
 				{
 					timer.Stop();
 					mHost.Browser.Frame.Close();
@@ -84,7 +88,7 @@ namespace TorbeTra.Tests
 			};
 			timer.Start();
 			System.Windows.Forms.Application.Run(mHost.Browser.Frame);
-			Assert.Contains("F9", Module.Log);
+			Assert.Equal("F9", mHost.Browser.StatusText);
 		}
 
 		[Fact]
