@@ -52,8 +52,6 @@ namespace System.Data.SqlServerCe
 			mConnection = new SqliteConnection(connectionString);
 		}
 
-		internal SqliteConnection Connection { get { return mConnection; } }
-
 		/// <summary>
 		/// Opens the database file; one that is gone is an error, as SQL Server Compact creates
 		/// files only through SqlCeEngine.

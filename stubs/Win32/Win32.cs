@@ -194,12 +194,6 @@ namespace ObroVik.IE
 			return old;
 		}
 
-		public static IntPtr GetParent(IntPtr hWnd)
-		{
-			Control c = Control.FromHandle(hWnd);
-			return c == null || c.Parent == null ? IntPtr.Zero : c.Parent.Handle;
-		}
-
 		/// <summary>
 		/// Calls the procedure for every window below the parent, depth first, until it answers
 		/// false.
