@@ -92,6 +92,7 @@ namespace TELTATRO.AppHotKeyKit
 		public DummyWindowWithEvent()
 		{
 			CreateParams p = new CreateParams();
+			p.Caption = "";
 			CreateHandle(p);
 		}
 

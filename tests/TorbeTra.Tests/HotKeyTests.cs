@@ -15,18 +15,25 @@ namespace TorbeTra.Tests
 	public class HotKeyTests
 	{
 		[Fact]
-		public void RegisteringAHotKeyFailsHereAndTellsWhich()
+		public void AHotKeyRunsItsCommandAndIsNotHadTwice()
 		{
-			HotkeyRouter router = new HotkeyRouter(null);
-			using (Answers answers = new Answers(DialogResult.OK))
+			ChildResponder responder = new ChildResponder();
+			using (HotkeyRouter router = new HotkeyRouter(responder))
 			{
-				Assert.False(router.TryRegisterCommandWithUI(new CustomizedCommandDatabase(), new TestHotCommand()));
+				Assert.True(router.TryRegisterCommand(new CustomizedCommandDatabase(), new TestHotCommand()));
+				User.Key("ctrl+alt+t");
+				Pump.Until(() => responder.Asked.Contains("TestHotCommand run"));
 
-				Assert.NotNull(router.ExecContext.LastException);
-				string shown = Assert.Single(answers.Seen);
-				Assert.Contains("Failed to register the hotkey:", shown);
-				Assert.Contains("Quick Capture = Ctrl+Alt+T", shown);
-				Assert.Contains(router.ExecContext.LastException.Message, shown);
+				HotkeyRouter second = new HotkeyRouter(null);
+				using (Answers answers = new Answers(DialogResult.OK))
+				{
+					Assert.False(second.TryRegisterCommandWithUI(new CustomizedCommandDatabase(), new TestHotCommand()));
+					Assert.NotNull(second.ExecContext.LastException);
+					string shown = Assert.Single(answers.Seen);
+					Assert.Contains("Failed to register the hotkey:", shown);
+					Assert.Contains("Quick Capture = Ctrl+Alt+T", shown);
+					Assert.Contains(second.ExecContext.LastException.Message, shown);
+				}
 			}
 		}
 	}
