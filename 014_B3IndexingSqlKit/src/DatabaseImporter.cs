@@ -110,12 +110,14 @@ namespace B3.IndexingSqlKit
 			string[] words = Regex.Split((query ?? "").Trim().ToLowerInvariant(), @"\s+");
 			if (words.Length == 0 || words[0].Length == 0)
 				return hits;
+			// LIKE's % and _ also take the spaces between words: a hit must have each query word in one word.
+			Regex[] inWord = Array.ConvertAll(words, w => new Regex(" " + Regex.Escape(w).Replace(@"\*", @"\S*").Replace(@"\?", @"\S") + " "));
 			using (SqlCeConnection connection = new SqlCeConnection(ConnectionString))
 			{
 				connection.Open();
 				using (SqlCeCommand command = connection.CreateCommand())
 				{
-					StringBuilder sql = new StringBuilder("SELECT Url, Title FROM Topics WHERE 1 = 1");
+					StringBuilder sql = new StringBuilder("SELECT Url, Title, Words FROM Topics WHERE 1 = 1");
 					for (int i = 0; i < words.Length; i++)
 					{
 						sql.Append(" AND Words LIKE @w" + i + " ESCAPE '\\'");
@@ -126,7 +128,8 @@ namespace B3.IndexingSqlKit
 					using (SqlCeDataReader reader = command.ExecuteReader())
 					{
 						while (reader.Read())
-							hits.Add(new TopicEntry { Url = reader.GetString(0), Title = reader.GetString(1) });
+							if (Array.TrueForAll(inWord, r => r.IsMatch(reader.GetString(2))))
+								hits.Add(new TopicEntry { Url = reader.GetString(0), Title = reader.GetString(1) });
 					}
 				}
 			}

@@ -70,13 +70,17 @@ namespace IxneTra.Tests
 		[Fact]
 		public void AWebHelpSearchListsTheHitsAndOpensTheChosenTopic()
 		{
-			mT.Browse(HelpSystem(2));
+			mT.Browse(HelpSystem(2, "c.htm"));
 			WaitFor("Search database ready");
-			string[] titles = null;
+			string[] titles = null, wild = null;
 			using (Answers answers = new Answers(delegate(Form f)
 			{
-				ListBox hits = ((WebHelpSearchDialog)f).SearchPane.Hits;
+				SearchPane pane = ((WebHelpSearchDialog)f).SearchPane;
+				ListBox hits = pane.Hits;
 				titles = hits.Items.Cast<TopicEntry>().Select(h => h.Title).ToArray();
+				// In a query word, * and ? stand for letters of one word of the topic.
+				wild = new string[] { "app*", "gr?w", "a*w" }.Select(q => { pane.Search(q); return string.Join(",", hits.Items.Cast<TopicEntry>().Select(h => h.Title).ToArray()); }).ToArray();
+				pane.Search("c?ts");
 				hits.SelectedIndex = 1;
 				Toolbar.Raise(hits, "OnDoubleClick", EventArgs.Empty);
 			}))
@@ -88,6 +92,7 @@ namespace IxneTra.Tests
 			}
 			// Alpha has the word only in its text, after a heading.
 			Assert.Equal(new string[] { "Alpha: feeding pets", "Beta: walking dogs" }, titles);
+			Assert.Equal(new string[] { "Orchard", "Orchard", "" }, wild);
 			Pump.Until(() => mT.Host.Browser.Window.Frames[1].Document.url.EndsWith("/b.htm"));
 			Assert.Equal("c?ts", ((string[])Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\AppDataLow\Software\TorbeTra Software\IxneTra").GetValue("SearchPhrases"))[0]);
 
