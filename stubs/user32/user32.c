@@ -11,7 +11,6 @@
 #define MOD_ALT 0x1
 #define MOD_CONTROL 0x2
 #define MOD_SHIFT 0x4
-#define MOD_WIN 0x8
 #define WM_HOTKEY 0x0312
 #define MAX_HOTKEYS 64
 
@@ -116,7 +115,6 @@ int RegisterHotKey(intptr_t hWnd, int id, int fsModifiers, int vk)
 	if (fsModifiers & MOD_ALT) h.mask |= Mod1Mask;
 	if (fsModifiers & MOD_CONTROL) h.mask |= ControlMask;
 	if (fsModifiers & MOD_SHIFT) h.mask |= ShiftMask;
-	if (fsModifiers & MOD_WIN) h.mask |= Mod4Mask;
 	/* keycode 0: no display, a key that can't be mapped, no room, or a combination registered already */
 	for (int i = 0; i < count; i++)
 		if (hotKeys[i].keycode == h.keycode && hotKeys[i].mask == h.mask)
