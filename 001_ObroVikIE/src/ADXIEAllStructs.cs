@@ -149,6 +149,7 @@ namespace ObroVik.IE
 
         public ADXIEToolBarItem(System.ComponentModel.IContainer container)
         {
+            container.Add(this);
             ///
             /// Required for Windows.Forms Class Composition Designer support
             ///

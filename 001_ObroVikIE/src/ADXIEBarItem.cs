@@ -49,6 +49,7 @@ namespace ObroVik.IE
 		/// <param name="container">The container that contains this component.</param>
 		public ADXIEBarItem(System.ComponentModel.IContainer container)
 		{
+			container.Add(this);
 			InitializeComponent();
 		}
 

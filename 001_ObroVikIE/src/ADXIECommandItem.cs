@@ -64,6 +64,7 @@ namespace ObroVik.IE
         #region Constructor
         public ADXIECommandItem(System.ComponentModel.IContainer container)
         {
+            container.Add(this);
             InitializeComponent();
         }
         public ADXIECommandItem()

@@ -47,6 +47,7 @@ namespace ObroVik.IE
 
         public ADXIEContextMenuCommandItem(System.ComponentModel.IContainer container)
         {
+            container.Add(this);
         }
         public ADXIEContextMenuCommandItem()
         {

@@ -62,9 +62,10 @@ namespace ObroVik.IE
 							if (sinkHelper.m_UpdatePageStatusDelegate != null && sinkHelper.m_UpdatePageStatusDelegate.Equals(value))
 							{
 								m_aEventSinkHelpers.RemoveAt(nIndex);
-								// Unadvise is called without a null check on the connection point.
-								// A helper that was added while no connection point existed holds
-								// cookie 0.
+								// A helper that was added while no connection point existed was
+								// never advised, so there is nothing to undo.
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								// When the last helper goes, the connection point is released and
 								// both fields are set to null. From then on, every add and remove
@@ -116,6 +117,8 @@ namespace ObroVik.IE
 							if (sinkHelper.m_WindowClosingDelegate != null && sinkHelper.m_WindowClosingDelegate.Equals(value))
 							{
 								m_aEventSinkHelpers.RemoveAt(nIndex);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
@@ -164,6 +167,8 @@ namespace ObroVik.IE
 							if (sinkHelper.m_WindowSetHeightDelegate != null && sinkHelper.m_WindowSetHeightDelegate.Equals(value))
 							{
 								m_aEventSinkHelpers.RemoveAt(nIndex);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
@@ -212,6 +217,8 @@ namespace ObroVik.IE
 							if (sinkHelper.m_WindowSetLeftDelegate != null && sinkHelper.m_WindowSetLeftDelegate.Equals(value))
 							{
 								m_aEventSinkHelpers.RemoveAt(nIndex);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
@@ -260,6 +267,8 @@ namespace ObroVik.IE
 							if (sinkHelper.m_WindowSetResizableDelegate != null && sinkHelper.m_WindowSetResizableDelegate.Equals(value))
 							{
 								m_aEventSinkHelpers.RemoveAt(nIndex);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
@@ -308,6 +317,8 @@ namespace ObroVik.IE
 							if (sinkHelper.m_WindowSetTopDelegate != null && sinkHelper.m_WindowSetTopDelegate.Equals(value))
 							{
 								m_aEventSinkHelpers.RemoveAt(nIndex);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
@@ -356,6 +367,8 @@ namespace ObroVik.IE
 							if (sinkHelper.m_WindowSetWidthDelegate != null && sinkHelper.m_WindowSetWidthDelegate.Equals(value))
 							{
 								m_aEventSinkHelpers.RemoveAt(nIndex);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
@@ -404,6 +417,8 @@ namespace ObroVik.IE
                             if (sinkHelper.m_SetPhishingFilterStatusDelegate != null && sinkHelper.m_SetPhishingFilterStatusDelegate.Equals(value))
 							{
 								m_aEventSinkHelpers.RemoveAt(nIndex);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
@@ -452,6 +467,8 @@ namespace ObroVik.IE
 							if (sinkHelper.m_WindowStateChangedDelegate != null && sinkHelper.m_WindowStateChangedDelegate.Equals(value))
 							{
 								m_aEventSinkHelpers.RemoveAt(nIndex);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
@@ -484,10 +501,10 @@ namespace ObroVik.IE
 				// A throwaway instance is created only to read the designer collections (Commands,
 				// Bars, ToolBars, ContextMenu). The finally block disposes of it.
 				rootObject = (ADXIEModule)Activator.CreateInstance(t);
-				// An existing CLSID entry in the classes root is taken as the sign of an all-users
-				// registration. Without it, the module is registered for the current user under
-				// Software\Classes.
-				using (OBDELIXRegistry classID = OBDELIXRegistry.ClassesRoot.OpenKey("CLSID\\" + moduleGuid, false))
+				// An existing CLSID entry in the machine's classes is taken as the sign of an
+				// all-users registration (the classes root also shows the current user's). Without
+				// it, the module is registered for the current user under Software\Classes.
+				using (OBDELIXRegistry classID = OBDELIXRegistry.LocalMachine.OpenKey("Software\\Classes\\CLSID\\" + moduleGuid, false))
 				{
 					if (classID.CurrentKey != null)
 					{

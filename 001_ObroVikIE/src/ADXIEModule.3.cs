@@ -331,6 +331,11 @@ namespace ObroVik.IE
 			catch
 			{
 			}
+			finally
+			{
+				if (clsidKey != null)
+					clsidKey.Dispose();
+			}
 		}
 
 		/// <summary>
@@ -365,6 +370,7 @@ namespace ObroVik.IE
 						rootKeyMenu.CurrentKey.SetValue("HelpText", item.HelpText);
 					}
 				}
+				rootKey.Dispose();
 			
 				if (admin)
 				{
@@ -514,11 +520,11 @@ namespace ObroVik.IE
 				// unregister helpers below match against stored values.
 				module = Activator.CreateInstance(t) as ADXIEModule;
 
-				// A CLSID key under HKEY_CLASSES_ROOT marks a machine-wide registration; otherwise
+				// A CLSID key in the machine's classes marks a machine-wide registration; otherwise
 				// the per-user Software\Classes is used. The static rootKeyName and rootKey are
 				// set here for later use, such as building the path passed to a string-taking
 				// unregister hook.
-				using (OBDELIXRegistry rootKey = OBDELIXRegistry.ClassesRoot.OpenKey("CLSID\\" + clsidStr, true))
+				using (OBDELIXRegistry rootKey = OBDELIXRegistry.LocalMachine.OpenKey("Software\\Classes\\CLSID\\" + clsidStr, true))
 				{
 					if (rootKey.CurrentKey != null)
 					{
@@ -535,12 +541,14 @@ namespace ObroVik.IE
 							{
 								// The assembly folder is taken from the registered CodeBase so
 								// that generated .ico and .js files can be deleted. If CodeBase is
-								// missing, the empty string makes the Uri constructor throw, and
-								// the outer catch skips every step below.
+								// missing, the location stays empty and no files are deleted.
 								assemblyLocation = (string)rootKeyInproc.CurrentKey.GetValue("CodeBase", string.Empty);
 
-								Uri uri = new Uri(assemblyLocation);
-								assemblyLocation = Path.GetDirectoryName(uri.LocalPath);
+								if (assemblyLocation.Length > 0)
+								{
+									Uri uri = new Uri(assemblyLocation);
+									assemblyLocation = Path.GetDirectoryName(uri.LocalPath);
+								}
 							}
 						}
 					}
@@ -561,8 +569,11 @@ namespace ObroVik.IE
 									{
 										assemblyLocation = (string)rootKeyInprocCU.CurrentKey.GetValue("CodeBase", string.Empty);
 
-										Uri uri = new Uri(assemblyLocation);
-										assemblyLocation = Path.GetDirectoryName(uri.LocalPath);
+										if (assemblyLocation.Length > 0)
+										{
+											Uri uri = new Uri(assemblyLocation);
+											assemblyLocation = Path.GetDirectoryName(uri.LocalPath);
+										}
 									}
 								}
 							}
@@ -723,9 +734,9 @@ namespace ObroVik.IE
 			}
 			else
 			{
-				// The opened key is not stored, so clsidKey stays null in the per-user case and is
-				// not used below.
-				OBDELIXRegistry.CurrentUser.OpenKey("Software\\Classes", true);
+				// The opened key is closed at once, so clsidKey stays null in the per-user case and
+				// is not used below.
+				OBDELIXRegistry.CurrentUser.OpenKey("Software\\Classes", true).Dispose();
 
 				rootKey = OBDELIXRegistry.CurrentUser;
 			}

@@ -107,12 +107,15 @@ namespace ObroVik.IE
 			/// System.Timers.Timer raises Elapsed on a thread-pool thread, not on this window's
 			/// thread. Disabling first makes each arming fire once. The message is posted back to
 			/// the window stored in lpData1, with this window's handle as wParam and lpData2 as
-			/// lParam.
+			/// lParam, both read under the lock the window procedure sets them under.
 			/// </summary>
 			private void OnTimedEventTicker(object source, System.Timers.ElapsedEventArgs e)
 			{
-				this.tmTicker.Enabled = false;
-				Win32.PostMessage((source as ADXIEModule.MyTimer).lpData1, (uint)ADXIEMsgWParam.WM_OBDELIX_REMOVE_EVENT_TIMER, this.Handle, (source as ADXIEModule.MyTimer).lpData2);
+				lock (this)
+				{
+					this.tmTicker.Enabled = false;
+					Win32.PostMessage((source as ADXIEModule.MyTimer).lpData1, (uint)ADXIEMsgWParam.WM_OBDELIX_REMOVE_EVENT_TIMER, this.Handle, (source as ADXIEModule.MyTimer).lpData2);
+				}
 			}
 
 			/// <summary>

@@ -66,6 +66,8 @@ namespace ObroVik.IE
 								// The loop breaks right after RemoveAt, so the index shift caused
 								// by removal never affects a later iteration.
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								// nCount of 1 or less means the helper just removed was the last
 								// one in the shared list, whichever event the helpers belonged to.
@@ -128,6 +130,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_NavigateErrorDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -181,6 +185,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_NewWindow2Delegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -234,6 +240,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_NewWindow3Delegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -287,6 +295,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_OnFullScreenDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -340,6 +350,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_OnMenuBarDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -393,6 +405,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_OnQuitDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -446,6 +460,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_OnStatusBarDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -499,6 +515,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_OnTheaterModeDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -552,6 +570,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_OnToolBarDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -605,6 +625,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_OnVisibleDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -658,6 +680,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_PrintTemplateInstantiationDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -711,6 +735,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_PrintTemplateTeardownDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -764,6 +790,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_PrivacyImpactedStateChangeDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -817,6 +845,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_ProgressChangeDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -870,6 +900,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_PropertyChangeDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -923,6 +955,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_SetSecureLockIconDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -976,6 +1010,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_StatusTextChangeDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								if (nCount <= 1)
 								{
@@ -1029,6 +1065,8 @@ namespace ObroVik.IE
 								(oSinkHelper.m_TitleChangeDelegate.Equals(value)))
 							{
 								m_aEventSinkHelpers.RemoveAt(I);
+								if (m_ConnectionPoint == null)
+									break;
 								m_ConnectionPoint.Unadvise(oSinkHelper.m_dwCookie);
 								// For example, with three helpers for different events, removing
 								// one leaves the connection open. The third removal sees nCount 1

@@ -85,7 +85,8 @@ namespace ObroVik.IE
         /// </summary>
         public ADXIEUserControl()
 		{
-            if (!DesignMode)
+            // DesignMode is not known yet inside a constructor; the usage mode is.
+            if (LicenseManager.UsageMode != LicenseUsageMode.Designtime)
             {
                 this.DoubleBuffered = true;
                 this.TabStop = true;
@@ -3124,20 +3125,22 @@ namespace ObroVik.IE
     public event ADXIEBeforeNavigate2_EventHandler BeforeNavigate2
     {
         // MethodImplOptions.Synchronized on an instance accessor locks on this, the same monitor
-        // NativeWindowHandle takes with lock(this). Each add stores the public handler and also
-        // creates one more internal sink that calls DoBeforeNavigate2. Remove undoes both steps,
-        // so the number of internal sinks follows the number of subscriptions.
+        // NativeWindowHandle takes with lock(this). The first add also creates the one internal
+        // sink that calls DoBeforeNavigate2, and removing the last handler removes it, so each
+        // handler runs once per event however many subscribe.
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.beforeNavigate2Handlers == null)
+                ((ADXIEWebBrowserEvents_Event)this).BeforeNavigate2 += new ADXIEBeforeNavigate2EventHandler_Internal(this.DoBeforeNavigate2);
             this.beforeNavigate2Handlers+=value;
-            ((ADXIEWebBrowserEvents_Event)this).BeforeNavigate2 += new ADXIEBeforeNavigate2EventHandler_Internal(this.DoBeforeNavigate2);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.beforeNavigate2Handlers-=value;
-            ((ADXIEWebBrowserEvents_Event)this).BeforeNavigate2 -= new ADXIEBeforeNavigate2EventHandler_Internal(this.DoBeforeNavigate2);
+            if (this.beforeNavigate2Handlers == null)
+                ((ADXIEWebBrowserEvents_Event)this).BeforeNavigate2 -= new ADXIEBeforeNavigate2EventHandler_Internal(this.DoBeforeNavigate2);
         }
     }
 
@@ -3151,14 +3154,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.clientToHostWindow == null)
+                ((ADXIEWebBrowserEvents_Event)this).ClientToHostWindow += new ADXIEClientToHostWindowEventHandler_Internal(this.DoClientToHostWindow);
             this.clientToHostWindow+=value;
-            ((ADXIEWebBrowserEvents_Event)this).ClientToHostWindow += new ADXIEClientToHostWindowEventHandler_Internal(this.DoClientToHostWindow);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.clientToHostWindow-=value;
-            ((ADXIEWebBrowserEvents_Event)this).ClientToHostWindow -= new ADXIEClientToHostWindowEventHandler_Internal(this.DoClientToHostWindow);
+            if (this.clientToHostWindow == null)
+                ((ADXIEWebBrowserEvents_Event)this).ClientToHostWindow -= new ADXIEClientToHostWindowEventHandler_Internal(this.DoClientToHostWindow);
         }
     }
 
@@ -3172,14 +3177,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.commandStateChange == null)
+                ((ADXIEWebBrowserEvents_Event)this).CommandStateChange += new ADXIECommandStateChangeEventHandler_Internal(this.DoCommandStateChange);
             this.commandStateChange+=value;
-            ((ADXIEWebBrowserEvents_Event)this).CommandStateChange += new ADXIECommandStateChangeEventHandler_Internal(this.DoCommandStateChange);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.commandStateChange-=value;
-            ((ADXIEWebBrowserEvents_Event)this).CommandStateChange -= new ADXIECommandStateChangeEventHandler_Internal(this.DoCommandStateChange);
+            if (this.commandStateChange == null)
+                ((ADXIEWebBrowserEvents_Event)this).CommandStateChange -= new ADXIECommandStateChangeEventHandler_Internal(this.DoCommandStateChange);
         }
     }
 
@@ -3193,14 +3200,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.documentComplete == null)
+                ((ADXIEWebBrowserEvents_Event)this).DocumentComplete += new ADXIEDocumentCompleteEventHandler_Internal(this.DoDocumentComplete);
             this.documentComplete+=value;
-            ((ADXIEWebBrowserEvents_Event)this).DocumentComplete += new ADXIEDocumentCompleteEventHandler_Internal(this.DoDocumentComplete);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.documentComplete-=value;
-            ((ADXIEWebBrowserEvents_Event)this).DocumentComplete -= new ADXIEDocumentCompleteEventHandler_Internal(this.DoDocumentComplete);
+            if (this.documentComplete == null)
+                ((ADXIEWebBrowserEvents_Event)this).DocumentComplete -= new ADXIEDocumentCompleteEventHandler_Internal(this.DoDocumentComplete);
         }
     }
 
@@ -3214,14 +3223,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.downloadBegin == null)
+                ((ADXIEWebBrowserEvents_Event)this).DownloadBegin += new ADXIEDownloadBeginEventHandler_Internal(this.DoDownloadBegin);
             this.downloadBegin+=value;
-            ((ADXIEWebBrowserEvents_Event)this).DownloadBegin += new ADXIEDownloadBeginEventHandler_Internal(this.DoDownloadBegin);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.downloadBegin-=value;
-            ((ADXIEWebBrowserEvents_Event)this).DownloadBegin -= new ADXIEDownloadBeginEventHandler_Internal(this.DoDownloadBegin);
+            if (this.downloadBegin == null)
+                ((ADXIEWebBrowserEvents_Event)this).DownloadBegin -= new ADXIEDownloadBeginEventHandler_Internal(this.DoDownloadBegin);
         }
     }
 
@@ -3235,14 +3246,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.downloadComplete == null)
+                ((ADXIEWebBrowserEvents_Event)this).DownloadComplete += new ADXIEDownloadCompleteEventHandler_Internal(this.DoDownloadComplete);
             this.downloadComplete+=value;
-            ((ADXIEWebBrowserEvents_Event)this).DownloadComplete += new ADXIEDownloadCompleteEventHandler_Internal(this.DoDownloadComplete);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.downloadComplete-=value;
-            ((ADXIEWebBrowserEvents_Event)this).DownloadComplete -= new ADXIEDownloadCompleteEventHandler_Internal(this.DoDownloadComplete);
+            if (this.downloadComplete == null)
+                ((ADXIEWebBrowserEvents_Event)this).DownloadComplete -= new ADXIEDownloadCompleteEventHandler_Internal(this.DoDownloadComplete);
         }
     }
 
@@ -3256,14 +3269,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.fileDownload == null)
+                ((ADXIEWebBrowserEvents_Event)this).FileDownload += new ADXIEFileDownloadEventHandler_Internal(this.DoFileDownload);
             this.fileDownload+=value;
-            ((ADXIEWebBrowserEvents_Event)this).FileDownload += new ADXIEFileDownloadEventHandler_Internal(this.DoFileDownload);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.fileDownload-=value;
-            ((ADXIEWebBrowserEvents_Event)this).FileDownload -= new ADXIEFileDownloadEventHandler_Internal(this.DoFileDownload);
+            if (this.fileDownload == null)
+                ((ADXIEWebBrowserEvents_Event)this).FileDownload -= new ADXIEFileDownloadEventHandler_Internal(this.DoFileDownload);
         }
     }
 
@@ -3277,14 +3292,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.navigateComplete2 == null)
+                ((ADXIEWebBrowserEvents_Event)this).NavigateComplete2 += new ADXIENavigateComplete2EventHandler_Internal(this.DoNavigateComplete2);
             this.navigateComplete2+=value;
-            ((ADXIEWebBrowserEvents_Event)this).NavigateComplete2 += new ADXIENavigateComplete2EventHandler_Internal(this.DoNavigateComplete2);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.navigateComplete2-=value;
-            ((ADXIEWebBrowserEvents_Event)this).NavigateComplete2 -= new ADXIENavigateComplete2EventHandler_Internal(this.DoNavigateComplete2);
+            if (this.navigateComplete2 == null)
+                ((ADXIEWebBrowserEvents_Event)this).NavigateComplete2 -= new ADXIENavigateComplete2EventHandler_Internal(this.DoNavigateComplete2);
         }
     }
 
@@ -3298,14 +3315,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.navigateError == null)
+                ((ADXIEWebBrowserEvents_Event)this).NavigateError += new ADXIENavigateErrorEventHandler_Internal(this.DoNavigateError);
             this.navigateError+=value;
-            ((ADXIEWebBrowserEvents_Event)this).NavigateError += new ADXIENavigateErrorEventHandler_Internal(this.DoNavigateError);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.navigateError-=value;
-            ((ADXIEWebBrowserEvents_Event)this).NavigateError -= new ADXIENavigateErrorEventHandler_Internal(this.DoNavigateError);
+            if (this.navigateError == null)
+                ((ADXIEWebBrowserEvents_Event)this).NavigateError -= new ADXIENavigateErrorEventHandler_Internal(this.DoNavigateError);
         }
     }
 
@@ -3319,14 +3338,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.newWindow2 == null)
+                ((ADXIEWebBrowserEvents_Event)this).NewWindow2 += new ADXIENewWindow2EventHandler_Internal(this.DoNewWindow2);
             this.newWindow2+=value;
-            ((ADXIEWebBrowserEvents_Event)this).NewWindow2 += new ADXIENewWindow2EventHandler_Internal(this.DoNewWindow2);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.newWindow2-=value;
-            ((ADXIEWebBrowserEvents_Event)this).NewWindow2 -= new ADXIENewWindow2EventHandler_Internal(this.DoNewWindow2);
+            if (this.newWindow2 == null)
+                ((ADXIEWebBrowserEvents_Event)this).NewWindow2 -= new ADXIENewWindow2EventHandler_Internal(this.DoNewWindow2);
         }
     }
 
@@ -3340,14 +3361,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.newWindow3 == null)
+                ((ADXIEWebBrowserEvents_Event)this).NewWindow3 += new ADXIENewWindow3EventHandler_Internal(this.DoNewWindow3);
             this.newWindow3+=value;
-            ((ADXIEWebBrowserEvents_Event)this).NewWindow3 += new ADXIENewWindow3EventHandler_Internal(this.DoNewWindow3);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.newWindow3-=value;
-            ((ADXIEWebBrowserEvents_Event)this).NewWindow3 -= new ADXIENewWindow3EventHandler_Internal(this.DoNewWindow3);
+            if (this.newWindow3 == null)
+                ((ADXIEWebBrowserEvents_Event)this).NewWindow3 -= new ADXIENewWindow3EventHandler_Internal(this.DoNewWindow3);
         }
     }
 
@@ -3361,14 +3384,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.onFullScreen == null)
+                ((ADXIEWebBrowserEvents_Event)this).OnFullScreen += new ADXIEOnFullScreenEventHandler_Internal(this.DoOnFullScreen);
             this.onFullScreen+=value;
-            ((ADXIEWebBrowserEvents_Event)this).OnFullScreen += new ADXIEOnFullScreenEventHandler_Internal(this.DoOnFullScreen);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.onFullScreen-=value;
-            ((ADXIEWebBrowserEvents_Event)this).OnFullScreen -= new ADXIEOnFullScreenEventHandler_Internal(this.DoOnFullScreen);
+            if (this.onFullScreen == null)
+                ((ADXIEWebBrowserEvents_Event)this).OnFullScreen -= new ADXIEOnFullScreenEventHandler_Internal(this.DoOnFullScreen);
         }
     }
 
@@ -3382,14 +3407,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.onMenuBar == null)
+                ((ADXIEWebBrowserEvents_Event)this).OnMenuBar += new ADXIEOnMenuBarEventHandler_Internal(this.DoOnMenuBar);
             this.onMenuBar+=value;
-            ((ADXIEWebBrowserEvents_Event)this).OnMenuBar += new ADXIEOnMenuBarEventHandler_Internal(this.DoOnMenuBar);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.onMenuBar-=value;
-            ((ADXIEWebBrowserEvents_Event)this).OnMenuBar -= new ADXIEOnMenuBarEventHandler_Internal(this.DoOnMenuBar);
+            if (this.onMenuBar == null)
+                ((ADXIEWebBrowserEvents_Event)this).OnMenuBar -= new ADXIEOnMenuBarEventHandler_Internal(this.DoOnMenuBar);
         }
     }
 
@@ -3425,14 +3452,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.onStatusBar == null)
+                ((ADXIEWebBrowserEvents_Event)this).OnStatusBar += new ADXIEOnStatusBarEventHandler_Internal(this.DoOnStatusBar);
             this.onStatusBar+=value;
-            ((ADXIEWebBrowserEvents_Event)this).OnStatusBar += new ADXIEOnStatusBarEventHandler_Internal(this.DoOnStatusBar);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.onStatusBar-=value;
-            ((ADXIEWebBrowserEvents_Event)this).OnStatusBar -= new ADXIEOnStatusBarEventHandler_Internal(this.DoOnStatusBar);
+            if (this.onStatusBar == null)
+                ((ADXIEWebBrowserEvents_Event)this).OnStatusBar -= new ADXIEOnStatusBarEventHandler_Internal(this.DoOnStatusBar);
         }
     }
 
@@ -3446,14 +3475,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.onTheaterMode == null)
+                ((ADXIEWebBrowserEvents_Event)this).OnTheaterMode += new ADXIEOnTheaterModeEventHandler_Internal(this.DoOnTheaterMode);
             this.onTheaterMode+=value;
-            ((ADXIEWebBrowserEvents_Event)this).OnTheaterMode += new ADXIEOnTheaterModeEventHandler_Internal(this.DoOnTheaterMode);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.onTheaterMode-=value;
-            ((ADXIEWebBrowserEvents_Event)this).OnTheaterMode -= new ADXIEOnTheaterModeEventHandler_Internal(this.DoOnTheaterMode);
+            if (this.onTheaterMode == null)
+                ((ADXIEWebBrowserEvents_Event)this).OnTheaterMode -= new ADXIEOnTheaterModeEventHandler_Internal(this.DoOnTheaterMode);
         }
     }
 
@@ -3467,14 +3498,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.onToolBar == null)
+                ((ADXIEWebBrowserEvents_Event)this).OnToolBar += new ADXIEOnToolBarEventHandler_Internal(this.DoOnToolBar);
             this.onToolBar+=value;
-            ((ADXIEWebBrowserEvents_Event)this).OnToolBar += new ADXIEOnToolBarEventHandler_Internal(this.DoOnToolBar);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.onToolBar-=value;
-            ((ADXIEWebBrowserEvents_Event)this).OnToolBar -= new ADXIEOnToolBarEventHandler_Internal(this.DoOnToolBar);
+            if (this.onToolBar == null)
+                ((ADXIEWebBrowserEvents_Event)this).OnToolBar -= new ADXIEOnToolBarEventHandler_Internal(this.DoOnToolBar);
         }
     }
 
@@ -3488,14 +3521,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.onVisible == null)
+                ((ADXIEWebBrowserEvents_Event)this).OnVisible += new ADXIEOnVisibleEventHandler_Internal(this.DoOnVisible);
             this.onVisible+=value;
-            ((ADXIEWebBrowserEvents_Event)this).OnVisible += new ADXIEOnVisibleEventHandler_Internal(this.DoOnVisible);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.onVisible-=value;
-            ((ADXIEWebBrowserEvents_Event)this).OnVisible -= new ADXIEOnVisibleEventHandler_Internal(this.DoOnVisible);
+            if (this.onVisible == null)
+                ((ADXIEWebBrowserEvents_Event)this).OnVisible -= new ADXIEOnVisibleEventHandler_Internal(this.DoOnVisible);
         }
     }
 
@@ -3509,14 +3544,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.printTemplateInstantiation == null)
+                ((ADXIEWebBrowserEvents_Event)this).PrintTemplateInstantiation += new ADXIEPrintTemplateInstantiationEventHandler_Internal(this.DoPrintTemplateInstantiation);
             this.printTemplateInstantiation+=value;
-            ((ADXIEWebBrowserEvents_Event)this).PrintTemplateInstantiation += new ADXIEPrintTemplateInstantiationEventHandler_Internal(this.DoPrintTemplateInstantiation);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.printTemplateInstantiation-=value;
-            ((ADXIEWebBrowserEvents_Event)this).PrintTemplateInstantiation -= new ADXIEPrintTemplateInstantiationEventHandler_Internal(this.DoPrintTemplateInstantiation);
+            if (this.printTemplateInstantiation == null)
+                ((ADXIEWebBrowserEvents_Event)this).PrintTemplateInstantiation -= new ADXIEPrintTemplateInstantiationEventHandler_Internal(this.DoPrintTemplateInstantiation);
         }
     }
 
@@ -3530,14 +3567,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.printTemplateTeardown == null)
+                ((ADXIEWebBrowserEvents_Event)this).PrintTemplateTeardown += new ADXIEPrintTemplateTeardownEventHandler_Internal(this.DoPrintTemplateTeardown);
             this.printTemplateTeardown+=value;
-            ((ADXIEWebBrowserEvents_Event)this).PrintTemplateTeardown += new ADXIEPrintTemplateTeardownEventHandler_Internal(this.DoPrintTemplateTeardown);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.printTemplateTeardown-=value;
-            ((ADXIEWebBrowserEvents_Event)this).PrintTemplateTeardown -= new ADXIEPrintTemplateTeardownEventHandler_Internal(this.DoPrintTemplateTeardown);
+            if (this.printTemplateTeardown == null)
+                ((ADXIEWebBrowserEvents_Event)this).PrintTemplateTeardown -= new ADXIEPrintTemplateTeardownEventHandler_Internal(this.DoPrintTemplateTeardown);
         }
     }
 
@@ -3551,14 +3590,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.privacyImpactedStateChange == null)
+                ((ADXIEWebBrowserEvents_Event)this).PrivacyImpactedStateChange += new ADXIEPrivacyImpactedStateChangeEventHandler_Internal(this.DoPrivacyImpactedStateChange);
             this.privacyImpactedStateChange+=value;
-            ((ADXIEWebBrowserEvents_Event)this).PrivacyImpactedStateChange += new ADXIEPrivacyImpactedStateChangeEventHandler_Internal(this.DoPrivacyImpactedStateChange);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.privacyImpactedStateChange-=value;
-            ((ADXIEWebBrowserEvents_Event)this).PrivacyImpactedStateChange -= new ADXIEPrivacyImpactedStateChangeEventHandler_Internal(this.DoPrivacyImpactedStateChange);
+            if (this.privacyImpactedStateChange == null)
+                ((ADXIEWebBrowserEvents_Event)this).PrivacyImpactedStateChange -= new ADXIEPrivacyImpactedStateChangeEventHandler_Internal(this.DoPrivacyImpactedStateChange);
         }
     }
 
@@ -3572,14 +3613,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.progressChange == null)
+                ((ADXIEWebBrowserEvents_Event)this).ProgressChange += new ADXIEProgressChangeEventHandler_Internal(this.DoProgressChange);
             this.progressChange+=value;
-            ((ADXIEWebBrowserEvents_Event)this).ProgressChange += new ADXIEProgressChangeEventHandler_Internal(this.DoProgressChange);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.progressChange-=value;
-            ((ADXIEWebBrowserEvents_Event)this).ProgressChange -= new ADXIEProgressChangeEventHandler_Internal(this.DoProgressChange);
+            if (this.progressChange == null)
+                ((ADXIEWebBrowserEvents_Event)this).ProgressChange -= new ADXIEProgressChangeEventHandler_Internal(this.DoProgressChange);
         }
     }
 
@@ -3593,14 +3636,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.propertyChange == null)
+                ((ADXIEWebBrowserEvents_Event)this).PropertyChange += new ADXIEPropertyChangeEventHandler_Internal(this.DoPropertyChange);
             this.propertyChange+=value;
-            ((ADXIEWebBrowserEvents_Event)this).PropertyChange += new ADXIEPropertyChangeEventHandler_Internal(this.DoPropertyChange);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.propertyChange-=value;
-            ((ADXIEWebBrowserEvents_Event)this).PropertyChange -= new ADXIEPropertyChangeEventHandler_Internal(this.DoPropertyChange);
+            if (this.propertyChange == null)
+                ((ADXIEWebBrowserEvents_Event)this).PropertyChange -= new ADXIEPropertyChangeEventHandler_Internal(this.DoPropertyChange);
         }
     }
 
@@ -3614,14 +3659,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.setSecureLockIcon == null)
+                ((ADXIEWebBrowserEvents_Event)this).SetSecureLockIcon += new ADXIESetSecureLockIconEventHandler_Internal(this.DoSetSecureLockIcon);
             this.setSecureLockIcon+=value;
-            ((ADXIEWebBrowserEvents_Event)this).SetSecureLockIcon += new ADXIESetSecureLockIconEventHandler_Internal(this.DoSetSecureLockIcon);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.setSecureLockIcon-=value;
-            ((ADXIEWebBrowserEvents_Event)this).SetSecureLockIcon -= new ADXIESetSecureLockIconEventHandler_Internal(this.DoSetSecureLockIcon);
+            if (this.setSecureLockIcon == null)
+                ((ADXIEWebBrowserEvents_Event)this).SetSecureLockIcon -= new ADXIESetSecureLockIconEventHandler_Internal(this.DoSetSecureLockIcon);
         }
     }
 
@@ -3635,14 +3682,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.statusTextChange == null)
+                ((ADXIEWebBrowserEvents_Event)this).StatusTextChange += new ADXIEStatusTextChangeEventHandler_Internal(this.DoStatusTextChange);
             this.statusTextChange+=value;
-            ((ADXIEWebBrowserEvents_Event)this).StatusTextChange += new ADXIEStatusTextChangeEventHandler_Internal(this.DoStatusTextChange);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.statusTextChange-=value;
-            ((ADXIEWebBrowserEvents_Event)this).StatusTextChange -= new ADXIEStatusTextChangeEventHandler_Internal(this.DoStatusTextChange);
+            if (this.statusTextChange == null)
+                ((ADXIEWebBrowserEvents_Event)this).StatusTextChange -= new ADXIEStatusTextChangeEventHandler_Internal(this.DoStatusTextChange);
         }
     }
 
@@ -3656,14 +3705,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.titleChange == null)
+                ((ADXIEWebBrowserEvents_Event)this).TitleChange += new ADXIETitleChangeEventHandler_Internal(this.DoTitleChange);
             this.titleChange+=value;
-            ((ADXIEWebBrowserEvents_Event)this).TitleChange += new ADXIETitleChangeEventHandler_Internal(this.DoTitleChange);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.titleChange-=value;
-            ((ADXIEWebBrowserEvents_Event)this).TitleChange -= new ADXIETitleChangeEventHandler_Internal(this.DoTitleChange);
+            if (this.titleChange == null)
+                ((ADXIEWebBrowserEvents_Event)this).TitleChange -= new ADXIETitleChangeEventHandler_Internal(this.DoTitleChange);
         }
     }
 
@@ -3677,14 +3728,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.windowClosing == null)
+                ((ADXIEWebBrowserEvents_Event)this).WindowClosing += new ADXIEWindowClosingEventHandler_Internal(this.DoWindowClosing);
             this.windowClosing+=value;
-            ((ADXIEWebBrowserEvents_Event)this).WindowClosing += new ADXIEWindowClosingEventHandler_Internal(this.DoWindowClosing);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.windowClosing-=value;
-            ((ADXIEWebBrowserEvents_Event)this).WindowClosing -= new ADXIEWindowClosingEventHandler_Internal(this.DoWindowClosing);
+            if (this.windowClosing == null)
+                ((ADXIEWebBrowserEvents_Event)this).WindowClosing -= new ADXIEWindowClosingEventHandler_Internal(this.DoWindowClosing);
         }
     }
 
@@ -3698,14 +3751,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.windowSetHeight == null)
+                ((ADXIEWebBrowserEvents_Event)this).WindowSetHeight += new ADXIEWindowSetHeightEventHandler_Internal(this.DoWindowSetHeight);
             this.windowSetHeight+=value;
-            ((ADXIEWebBrowserEvents_Event)this).WindowSetHeight += new ADXIEWindowSetHeightEventHandler_Internal(this.DoWindowSetHeight);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.windowSetHeight-=value;
-            ((ADXIEWebBrowserEvents_Event)this).WindowSetHeight -= new ADXIEWindowSetHeightEventHandler_Internal(this.DoWindowSetHeight);
+            if (this.windowSetHeight == null)
+                ((ADXIEWebBrowserEvents_Event)this).WindowSetHeight -= new ADXIEWindowSetHeightEventHandler_Internal(this.DoWindowSetHeight);
         }
     }
 
@@ -3719,14 +3774,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.windowSetLeft == null)
+                ((ADXIEWebBrowserEvents_Event)this).WindowSetLeft += new ADXIEWindowSetLeftEventHandler_Internal(this.DoWindowSetLeft);
             this.windowSetLeft+=value;
-            ((ADXIEWebBrowserEvents_Event)this).WindowSetLeft += new ADXIEWindowSetLeftEventHandler_Internal(this.DoWindowSetLeft);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.windowSetLeft-=value;
-            ((ADXIEWebBrowserEvents_Event)this).WindowSetLeft -= new ADXIEWindowSetLeftEventHandler_Internal(this.DoWindowSetLeft);
+            if (this.windowSetLeft == null)
+                ((ADXIEWebBrowserEvents_Event)this).WindowSetLeft -= new ADXIEWindowSetLeftEventHandler_Internal(this.DoWindowSetLeft);
         }
     }
 
@@ -3740,14 +3797,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.windowSetResizable == null)
+                ((ADXIEWebBrowserEvents_Event)this).WindowSetResizable += new ADXIEWindowSetResizableEventHandler_Internal(this.DoWindowSetResizable);
             this.windowSetResizable+=value;
-            ((ADXIEWebBrowserEvents_Event)this).WindowSetResizable += new ADXIEWindowSetResizableEventHandler_Internal(this.DoWindowSetResizable);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.windowSetResizable-=value;
-            ((ADXIEWebBrowserEvents_Event)this).WindowSetResizable -= new ADXIEWindowSetResizableEventHandler_Internal(this.DoWindowSetResizable);
+            if (this.windowSetResizable == null)
+                ((ADXIEWebBrowserEvents_Event)this).WindowSetResizable -= new ADXIEWindowSetResizableEventHandler_Internal(this.DoWindowSetResizable);
         }
     }
 
@@ -3761,14 +3820,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.windowSetTop == null)
+                ((ADXIEWebBrowserEvents_Event)this).WindowSetTop += new ADXIEWindowSetTopEventHandler_Internal(this.DoWindowSetTop);
             this.windowSetTop+=value;
-            ((ADXIEWebBrowserEvents_Event)this).WindowSetTop += new ADXIEWindowSetTopEventHandler_Internal(this.DoWindowSetTop);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.windowSetTop-=value;
-            ((ADXIEWebBrowserEvents_Event)this).WindowSetTop -= new ADXIEWindowSetTopEventHandler_Internal(this.DoWindowSetTop);
+            if (this.windowSetTop == null)
+                ((ADXIEWebBrowserEvents_Event)this).WindowSetTop -= new ADXIEWindowSetTopEventHandler_Internal(this.DoWindowSetTop);
         }
     }
 
@@ -3782,14 +3843,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.windowSetWidth == null)
+                ((ADXIEWebBrowserEvents_Event)this).WindowSetWidth += new ADXIEWindowSetWidthEventHandler_Internal(this.DoWindowSetWidth);
             this.windowSetWidth+=value;
-            ((ADXIEWebBrowserEvents_Event)this).WindowSetWidth += new ADXIEWindowSetWidthEventHandler_Internal(this.DoWindowSetWidth);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.windowSetWidth-=value;
-            ((ADXIEWebBrowserEvents_Event)this).WindowSetWidth -= new ADXIEWindowSetWidthEventHandler_Internal(this.DoWindowSetWidth);
+            if (this.windowSetWidth == null)
+                ((ADXIEWebBrowserEvents_Event)this).WindowSetWidth -= new ADXIEWindowSetWidthEventHandler_Internal(this.DoWindowSetWidth);
         }
     }
 
@@ -3803,14 +3866,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.setPhishingFilterStatus == null)
+                ((ADXIEWebBrowserEvents_Event)this).SetPhishingFilterStatus += new ADXIESetPhishingFilterStatusEventHandler_Internal(this.DoSetPhishingFilterStatus);
             this.setPhishingFilterStatus+=value;
-            ((ADXIEWebBrowserEvents_Event)this).SetPhishingFilterStatus += new ADXIESetPhishingFilterStatusEventHandler_Internal(this.DoSetPhishingFilterStatus);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.setPhishingFilterStatus-=value;
-            ((ADXIEWebBrowserEvents_Event)this).SetPhishingFilterStatus -= new ADXIESetPhishingFilterStatusEventHandler_Internal(this.DoSetPhishingFilterStatus);
+            if (this.setPhishingFilterStatus == null)
+                ((ADXIEWebBrowserEvents_Event)this).SetPhishingFilterStatus -= new ADXIESetPhishingFilterStatusEventHandler_Internal(this.DoSetPhishingFilterStatus);
         }
     }
 
@@ -3824,14 +3889,16 @@ namespace ObroVik.IE
         [MethodImpl(MethodImplOptions.Synchronized)]
         add
         {
+            if (this.windowStateChanged == null)
+                ((ADXIEWebBrowserEvents_Event)this).WindowStateChanged += new ADXIEWindowStateChangedEventHandler_Internal(this.DoWindowStateChanged);
             this.windowStateChanged+=value;
-            ((ADXIEWebBrowserEvents_Event)this).WindowStateChanged += new ADXIEWindowStateChangedEventHandler_Internal(this.DoWindowStateChanged);
         }
         [MethodImpl(MethodImplOptions.Synchronized)]
         remove
         {
             this.windowStateChanged-=value;
-            ((ADXIEWebBrowserEvents_Event)this).WindowStateChanged -= new ADXIEWindowStateChangedEventHandler_Internal(this.DoWindowStateChanged);
+            if (this.windowStateChanged == null)
+                ((ADXIEWebBrowserEvents_Event)this).WindowStateChanged -= new ADXIEWindowStateChangedEventHandler_Internal(this.DoWindowStateChanged);
         }
     }
     #endregion Microsoft COM Events

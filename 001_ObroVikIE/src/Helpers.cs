@@ -206,8 +206,7 @@ namespace ObroVik.IE
 	    {
 	      if (value is string)
 	      {
-          // Starts from zero and ORs in each recognised token, so "help;tools" gives both menu
-          // flags together.
+          // The values are not flags, so each token sets the result and the last one wins.
           ADXIECommandMenuType res = (ADXIECommandMenuType)0;
           string cmtType = (string)value;
           string[] cmtArr = cmtType.Split(';');
@@ -217,20 +216,20 @@ namespace ObroVik.IE
             {
               if (Globals.CompareOBDELIXStrings(cmtArr[lp].Trim(), "don't show"))
               {
-                res = res | ADXIECommandMenuType.cmtNone;
+                res = ADXIECommandMenuType.cmtNone;
               }
               else if (Globals.CompareOBDELIXStrings(cmtArr[lp].Trim(), "help"))
               {
-                res = res | ADXIECommandMenuType.cmtShowInHelpMenu;
+                res = ADXIECommandMenuType.cmtShowInHelpMenu;
               }
               else if (Globals.CompareOBDELIXStrings(cmtArr[lp].Trim(), "tools"))
               {
-                res = res | ADXIECommandMenuType.cmtShowInToolsMenu;
+                res = ADXIECommandMenuType.cmtShowInToolsMenu;
               }
               else
               {
                 // Unrecognised tokens are treated the same as "don't show".
-                res = res | ADXIECommandMenuType.cmtNone;
+                res = ADXIECommandMenuType.cmtNone;
               }
             }
           }

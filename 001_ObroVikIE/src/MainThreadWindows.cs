@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Timers;
@@ -107,10 +108,11 @@ namespace ObroVik.IE
 		/// </param>
 		private void Dispose(bool disposing)
 		{
-			if(disposing && !(disposed))
+			if(!(disposed))
 			{
 				disposed = true; 
-				timer.Enabled = false;
+				if(disposing)
+					timer.Enabled = false;
 				Marshal.FreeHGlobal(lpSubClassID);
 			}
 		}
@@ -127,7 +129,7 @@ namespace ObroVik.IE
 
 			// The instance is removed and disposed only after every subclass and hook handle has
 			// been freed, so the last window to be destroyed does the cleanup.
-			if(!newTabBandWndProcHandle.IsAllocated && !newMainWndProcHandle.IsAllocated)
+			if(!newTabBandWndProcHandle.IsAllocated && !newMainWndProcHandle.IsAllocated && !wndProcHookHandle.IsAllocated)
 			{
 				CurrentInstance.Remove(hwndIEFrame.ToInt32());
 				Dispose();
@@ -411,10 +413,9 @@ namespace ObroVik.IE
 									int pcObtained;
 									Win32.AccessibleChildren(accTab, 0, cChildren, rgvarChildren, out pcObtained);
 									// The children array is filled by AccessibleChildren; entries
-									// that are not IAccessible, such as child ids, make the
-									// foreach cast throw, and the empty catch below ends the
-									// search.
-									foreach(Accessibility.IAccessible child in rgvarChildren)
+									// that are not IAccessible, such as child ids of simple
+									// elements, are skipped.
+									foreach(Accessibility.IAccessible child in rgvarChildren.OfType<Accessibility.IAccessible>())
 									{
 										if(child != null)
 										{
@@ -466,7 +467,7 @@ namespace ObroVik.IE
 									object[] rgvarChildren = new object[cChildren];
 									int pcObtained;
 									Win32.AccessibleChildren(accTab, 0, cChildren, rgvarChildren, out pcObtained);
-									foreach(Accessibility.IAccessible child in rgvarChildren)
+									foreach(Accessibility.IAccessible child in rgvarChildren.OfType<Accessibility.IAccessible>())
 									{
 										if(child != null)
 										{
@@ -587,7 +588,7 @@ namespace ObroVik.IE
 									Win32.AccessibleChildren(accTab, 0, cChildren, rgvarChildren, out pcObtained);
 									// Clicks the first page tab found; WM_FINDACTIVETAB below
 									// clicks the last one instead.
-									foreach(Accessibility.IAccessible child in rgvarChildren)
+									foreach(Accessibility.IAccessible child in rgvarChildren.OfType<Accessibility.IAccessible>())
 									{
 										if(child != null)
 										{
@@ -629,7 +630,7 @@ namespace ObroVik.IE
 									object[] rgvarChildren = new object[cChildren];
 									int pcObtained;
 									Win32.AccessibleChildren(accTab, 0, cChildren, rgvarChildren, out pcObtained);
-									foreach(Accessibility.IAccessible child in rgvarChildren)
+									foreach(Accessibility.IAccessible child in rgvarChildren.OfType<Accessibility.IAccessible>())
 									{
 										if(child != null)
 										{
@@ -702,12 +703,13 @@ namespace ObroVik.IE
 							}, IntPtr.Zero);
 						}
 
-						// The quick tabs view is not open yet: the button is pressed and a retry
-						// is posted, so the search continues through WM_EXECUTEQUICKTABS.
+						// The quick tabs view is not open yet: the button is pressed once to open
+						// it and a retry is posted, so the search continues through
+						// WM_EXECUTEQUICKTABS, which closes the view again once it is found.
 						if(hwndQuickTabs == IntPtr.Zero)
 						{
 							qtIterations = 0;
-							ExecuteQuickTabsButton(hwnd, true);
+							ExecuteQuickTabsButton(hwnd, false);
 							return Win32.PostMessage(hwnd, WM_EXECUTEQUICKTABS, new IntPtr(wParam), new IntPtr(lParam));
 						}
 
@@ -930,7 +932,7 @@ namespace ObroVik.IE
 					object[] rgvarChildren = new object[cChildren];
 					int pcObtained;
 					Win32.AccessibleChildren(accParent, 0, cChildren, rgvarChildren, out pcObtained);
-					foreach(Accessibility.IAccessible child in rgvarChildren)
+					foreach(Accessibility.IAccessible child in rgvarChildren.OfType<Accessibility.IAccessible>())
 					{
 						if(child != null)
 						{
@@ -975,7 +977,7 @@ namespace ObroVik.IE
 					object[] rgvarChildren = new object[cChildren];
 					int pcObtained;
 					Win32.AccessibleChildren(accParent, 0, cChildren, rgvarChildren, out pcObtained);
-					foreach(Accessibility.IAccessible child in rgvarChildren)
+					foreach(Accessibility.IAccessible child in rgvarChildren.OfType<Accessibility.IAccessible>())
 					{
 						if(child != null)
 						{

@@ -82,9 +82,14 @@ namespace TorbeTra.Tests
 			Pump.Until(() => Toolbar.Calls.Count >= 2 && Toolbar.Ticks > 2);
 			Assert.Equal(new string[] { "CreateToolStrip", "OnLoaded" }, Toolbar.Calls.Take(2).ToArray());
 
+			// A second handler of the page's completion: each runs once.
+			int docs = 0;
+			Toolbar.DocumentComplete += delegate(object pDisp, string url) { docs++; };
 			string page = new Uri(MshtmlKitTests.DataPath("frames/toc.htm")).AbsoluteUri;
 			mHost.Browser.Navigate(page);
 			Pump.Until(() => module.Docs.Contains(page) && Toolbar.Calls.Contains(page));
+			Assert.Equal(1, Toolbar.Calls.Count(c => c == page));
+			Assert.Equal(1, docs);
 			Assert.Equal(page, ((DispHTMLDocument)Toolbar.HTMLDocument).url);
 			Assert.Equal(page, ((DispHTMLDocument)module.HTMLDocument).url);
 		}

@@ -95,6 +95,14 @@ namespace TorbeTra.Tests
 			Assert.Null(Registry.GetValue(@"HKEY_CURRENT_USER\" + IE + "Toolbar", ToolbarClsid, null));
 			Assert.Null(Registry.CurrentUser.OpenSubKey(IE + @"Extensions\{5E1A7A3C-0C6B-4C63-9B0E-6D2E8D9A0003}"));
 			Assert.Null(Registry.CurrentUser.OpenSubKey(IE + @"MenuExt\Test Menu Item"));
+
+			// A class key without a CodeBase, as for an assembly in the global cache.
+			ADXIEModule.RegisterIEModuleInternal(typeof(TestModule));
+			using (RegistryKey inproc = Registry.CurrentUser.OpenSubKey(@"Software\Classes\CLSID\" + Clsid + @"\InprocServer32", true))
+				inproc.DeleteValue("CodeBase", false);
+			ADXIEModule.UnregisterIEModuleInternal(typeof(TestModule));
+			Assert.Null(Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Explorer\Browser Helper Objects\" + Clsid));
+			Assert.Null(Registry.GetValue(@"HKEY_CURRENT_USER\" + IE + "Toolbar", ToolbarClsid, null));
 		}
 
 		[Fact]
@@ -103,6 +111,10 @@ namespace TorbeTra.Tests
 			TestModule module = new TestModule();
 			List<string> seen = new List<string>();
 			List<int> connects = new List<int>();
+			// A handler let go before the module is sited.
+			ADXIEStatusTextChange_EventHandler gone = delegate(string text) { seen.Add("gone " + text); };
+			module.StatusTextChange += gone;
+			module.StatusTextChange -= gone;
 			module.OnConnect += delegate(object sender, int threadId) { connects.Add(threadId); };
 			module.DocumentComplete += delegate(object pDisp, string url) { seen.Add("doc1 " + url); };
 			module.DocumentComplete += delegate(object pDisp, string url) { seen.Add("doc2 " + url); };
