@@ -187,11 +187,17 @@ namespace AddOn.IxneTra
 						{
 							this.BeginInvoke(new MethodInvoker(delegate { this.GenerateDatabase(f); }));
 						}
-						else if (this.mRemoteHelpSystemController != null && this.mLastDatabaseLocation != ((DispHTMLDocument)this.HTMLDocument).url)
+						else
 						{
-							// stops the download - so no search db can be created
-							this.mRemoteHelpSystemController.Dispose();
-							this.mRemoteHelpSystemController = null;
+							lock (this.mDatabaseLocker)
+							{
+								if (this.mRemoteHelpSystemController != null && this.mLastDatabaseLocation != ((DispHTMLDocument)this.HTMLDocument).url)
+								{
+									// stops the download - so no search db can be created
+									this.mRemoteHelpSystemController.Dispose();
+									this.mRemoteHelpSystemController = null;
+								}
+							}
 						}
 					};
 					this.mWorker.RunWorkerAsync();
@@ -200,10 +206,13 @@ namespace AddOn.IxneTra
 
 			// Leaving a help system ends any database download still running, because its results
 			// belong to the previous page.
-			if (!isHelpSystem && this.mRemoteHelpSystemController != null)
+			lock (this.mDatabaseLocker)
 			{
-				this.mRemoteHelpSystemController.Dispose();
-				this.mRemoteHelpSystemController = null;
+				if (!isHelpSystem && this.mRemoteHelpSystemController != null)
+				{
+					this.mRemoteHelpSystemController.Dispose();
+					this.mRemoteHelpSystemController = null;
+				}
 			}
 
 			IntPtr internetExplorerServerHWND = IntPtr.Zero;
@@ -1959,7 +1968,7 @@ namespace AddOn.IxneTra
 			}
 			
 			// generation counter
-			smSearchChangeCount = 0;
+			smSearchChangeCount++;
 			
 			// remove saved registry list
 			Registry.Shared.SetList("SearchPhrases", new StringList());

@@ -729,7 +729,8 @@ namespace AddOn.IxneTra
                 {
                     // Fills the whole current clip region; the gradient itself is laid over the
                     // item's bounds.
-                    graphics.FillRegion( brush, graphics.Clip );
+                    using ( Region clip = graphics.Clip )
+                        graphics.FillRegion( brush, clip );
 
                 }
 
@@ -744,7 +745,8 @@ namespace AddOn.IxneTra
 
                 using ( Brush brush = new LinearGradientBrush( r, color1, color2, LinearGradientMode.Vertical ) )
                 {
-                    graphics.FillRegion( brush, graphics.Clip );
+                    using ( Region clip = graphics.Clip )
+                        graphics.FillRegion( brush, clip );
 
                 }
 

@@ -109,16 +109,15 @@ namespace AddOn.IxneTra
         {
         }//fcn OnRenderImageMargin
 
-        protected override void OnRenderItemImage(ToolStripItemImageRenderEventArgs e)
+        protected override void OnRenderItemCheck(ToolStripItemImageRenderEventArgs e)
         {
-            // Clears Checked on every menu item as it is painted, so check marks never show and
-            // Checked reads false after any repaint.
-            if (e.Item is ToolStripMenuItem)
+            // Menu items with an image show no check mark; their Checked state is left as it is.
+            if (e.Item is ToolStripMenuItem && e.Item.Image != null)
             {
-                ((ToolStripMenuItem)e.Item).Checked = false;
+                return;
             }
 
-            base.OnRenderItemImage(e);
+            base.OnRenderItemCheck(e);
         }
 
         protected override void OnRenderItemText(ToolStripItemTextRenderEventArgs e)

@@ -141,7 +141,13 @@ namespace IxneTra.Tests
 			CommandRouter.UpdateUINow(mT.Bar);
 			Assert.IsType<TelroVelToolbarProfessionalRenderer>(mT.Bar.ToolStrip.Renderer);
 			Assert.Equal("TelroVel", Registry.GetValue(Settings, "IxneTraMode", null));
-			Assert.True(((ToolStripMenuItem)mT.Item<ToolsSwitchModeCommand>()).Checked);
+			// Painting the item with the toolbar's renderer, as its menu is, keeps it checked.
+			ToolStripMenuItem mode = (ToolStripMenuItem)mT.Item<ToolsSwitchModeCommand>();
+			using (Bitmap image = new Bitmap(16, 16))
+			using (Bitmap b = new Bitmap(20, 20))
+			using (Graphics g = Graphics.FromImage(b))
+				mT.Bar.ToolStrip.Renderer.DrawItemImage(new ToolStripItemImageRenderEventArgs(g, mode, image, new Rectangle(0, 0, 16, 16)));
+			Assert.True(mode.Checked);
 			mT.Item<ToolsSwitchModeCommand>().PerformClick();
 			CommandRouter.UpdateUINow(mT.Bar);
 			Assert.IsNotType<TelroVelToolbarProfessionalRenderer>(mT.Bar.ToolStrip.Renderer);
