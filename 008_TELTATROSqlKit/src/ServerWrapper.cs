@@ -236,7 +236,7 @@ namespace TELTATRO.SqlKit
 
             if (IsLocal == false)
             {
-                masterDBPath = Server.Information.MasterDBPath;
+                masterDBPath = AttachServer().Information.MasterDBPath;
             } else if ( string.IsNullOrEmpty(masterDBPath) == true ) 
             {
                 masterDBPath = @"C:\Databases\";
