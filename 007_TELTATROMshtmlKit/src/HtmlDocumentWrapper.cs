@@ -178,8 +178,11 @@ namespace TELTATRO.MshtmlKit
 				IHTMLWindow2 window;
 				try
 				{
-					// The document cast here is unchecked, unlike in the element searches.
-					window = new HtmlDocumentWrapper((HTMLDocument)frame.document).FindFrameById(id);
+					// As in the element searches, a frame without an HTML document is skipped.
+					HTMLDocument document = frame.document as HTMLDocument;
+					if (document == null)
+						continue;
+					window = new HtmlDocumentWrapper(document).FindFrameById(id);
 				}
 				catch (UnauthorizedAccessException)
 				{
@@ -208,7 +211,10 @@ namespace TELTATRO.MshtmlKit
 				IHTMLWindow2 window;
 				try
 				{
-					window = new HtmlDocumentWrapper((HTMLDocument)frame.document).FindFrameByName(name);
+					HTMLDocument document = frame.document as HTMLDocument;
+					if (document == null)
+						continue;
+					window = new HtmlDocumentWrapper(document).FindFrameByName(name);
 				}
 				catch (UnauthorizedAccessException)
 				{
