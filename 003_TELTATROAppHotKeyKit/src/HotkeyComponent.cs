@@ -21,6 +21,11 @@ namespace TELTATRO.AppHotKeyKit
 			if(mIsRegistered) {
 				Unregister();
 			}
+			try {
+				m_Window.Dispose();
+			} catch(InvalidCastException) {
+				// Mono destroys only windows of controls; the window is left to the process.
+			}
 		}
 
 		public bool IsRegistered 

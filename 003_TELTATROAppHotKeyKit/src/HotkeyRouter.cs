@@ -35,7 +35,7 @@ namespace TELTATRO.AppHotKeyKit
 			// only the first match is removed per call.
 			foreach(HotkeyComponent hk in mHotkeys.ToArray()) {
 				if(hk.Tag is Command && hk.Tag.GetType()==cmdType) {
-					hk.Unregister();
+					hk.Dispose();
 					mHotkeys.Remove(hk);
 					break;
 				}
@@ -45,10 +45,15 @@ namespace TELTATRO.AppHotKeyKit
 		public void RegisterCommand(Command cmd, Keys keys)
 		{
 			// Each command gets its own component and hidden window. If Register throws, the
-			// component is never added and no Pressed handler is attached.
+			// component is disposed, never added, and no Pressed handler is attached.
 			HotkeyComponent hk = new HotkeyComponent();
 			hk.Tag=cmd;
-			hk.Register(keys);
+			try {
+				hk.Register(keys);
+			} catch {
+				hk.Dispose();
+				throw;
+			}
 			mHotkeys.Add(hk);
 			hk.Pressed+=new EventHandler(hk_Pressed);
 		}
