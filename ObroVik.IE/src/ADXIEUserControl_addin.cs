@@ -513,8 +513,8 @@ namespace ObroVik.IE
             ref object headers,
             ref bool cancel)
         {
-            ADXIEBeforeNavigate2_EventHandler traceHandler = this.beforeNavigate2Handlers;
-            if (traceHandler != null)
+            ADXIEBeforeNavigate2_EventHandler handler = this.beforeNavigate2Handlers;
+            if (handler != null)
                 try
                 {
                     // flags is unboxed as int, so it must hold a boxed Int32. Null or empty frame
@@ -527,7 +527,7 @@ namespace ObroVik.IE
                         postData,
                         String.IsNullOrEmpty((string)headers) ? string.Empty : headers.ToString(),
                         cancel);
-                    traceHandler(args);
+                    handler(args);
                     // Every ref argument is overwritten from args after the handlers return, which
                     // lets subscribers change the URL, flags, frame, post data or headers, or
                     // cancel the navigation. If a handler throws, nothing is written back and the
@@ -548,14 +548,14 @@ namespace ObroVik.IE
         /// </summary>
         internal void DoClientToHostWindow(ref Int32 cx, ref Int32 cy)
         {
-            ADXIEClientToHostWindow_EventHandler traceHandler = this.clientToHostWindow;
-            if (traceHandler != null)
+            ADXIEClientToHostWindow_EventHandler handler = this.clientToHostWindow;
+            if (handler != null)
                 try
                 {
                     ADXIEClientToHostWindowEventArgs args = new ADXIEClientToHostWindowEventArgs(
                         cx,
                         cy);
-                    traceHandler(args);
+                    handler(args);
                     cx = args.Cx;
                     cy = args.Cy;
                 }
@@ -564,13 +564,13 @@ namespace ObroVik.IE
 
         internal void DoCommandStateChange(Int32 command, bool enable)
         {
-            ADXIECommandStateChange_EventHandler traceHandler = this.commandStateChange;
-            if (traceHandler != null)
+            ADXIECommandStateChange_EventHandler handler = this.commandStateChange;
+            if (handler != null)
                 try
                 {
                     // The raw command number is cast to the enum without a range check, so values
                     // outside the enum still reach subscribers unchanged.
-                    traceHandler((ADXIECommandStateChangeConstants)command, enable);
+                    handler((ADXIECommandStateChangeConstants)command, enable);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
@@ -579,12 +579,12 @@ namespace ObroVik.IE
             object pDisp,
             ref object url)
         {
-            ADXIEDocumentComplete_EventHandler traceHandler = this.documentComplete;
+            ADXIEDocumentComplete_EventHandler handler = this.documentComplete;
             // The event is skipped entirely when the browser passes a null URL.
-            if (traceHandler != null && url != null)
+            if (handler != null && url != null)
                 try
                 {
-                    traceHandler(
+                    handler(
                         pDisp,
                         url.ToString());
                 }
@@ -593,36 +593,36 @@ namespace ObroVik.IE
 
         internal void DoDownloadBegin()
         {
-            ADXIEDownloadBegin_EventHandler traceHandler = this.downloadBegin;
-            if (traceHandler != null)
+            ADXIEDownloadBegin_EventHandler handler = this.downloadBegin;
+            if (handler != null)
                 try
                 {
-                    traceHandler();
+                    handler();
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoDownloadComplete()
         {
-            ADXIEDownloadComplete_EventHandler traceHandler = this.downloadComplete;
-            if (traceHandler != null)
+            ADXIEDownloadComplete_EventHandler handler = this.downloadComplete;
+            if (handler != null)
                 try
                 {
-                    traceHandler();
+                    handler();
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoFileDownload(bool bActiveDocument, ref bool cancel)
         {
-            ADXIEFileDownload_EventHandler traceHandler = this.fileDownload;
-            if (traceHandler != null)
+            ADXIEFileDownload_EventHandler handler = this.fileDownload;
+            if (handler != null)
                 try
                 {
                     ADXIEFileDownloadEventArgs args = new ADXIEFileDownloadEventArgs(
                         bActiveDocument,
                         cancel);
-                    traceHandler(args);
+                    handler(args);
                     // The cancel flag set by subscribers is written back to the browser.
                     cancel = args.Cancel;
                 }
@@ -631,14 +631,14 @@ namespace ObroVik.IE
 
         internal void DoNavigateComplete2(object pDisp, ref object url)
         {
-            ADXIENavigateComplete2_EventHandler traceHandler = this.navigateComplete2;
-            if (traceHandler != null)
+            ADXIENavigateComplete2_EventHandler handler = this.navigateComplete2;
+            if (handler != null)
                 try
                 {
                     ADXIENavigateComplete2EventArgs args = new ADXIENavigateComplete2EventArgs(
                         pDisp,
                         url.ToString());
-                    traceHandler(args);
+                    handler(args);
                     // The URL is handed to subscribers as a string, and whatever they leave in
                     // args.Url replaces the browser's value.
                     url = args.Url;
@@ -653,8 +653,8 @@ namespace ObroVik.IE
             ref object statusCode,
             ref bool cancel)
         {
-            ADXIENavigateError_EventHandler traceHandler = this.navigateError;
-            if (traceHandler != null)
+            ADXIENavigateError_EventHandler handler = this.navigateError;
+            if (handler != null)
                 try
                 {
                     // Convert.ToInt32 accepts any boxed numeric status code, and turns a null
@@ -665,7 +665,7 @@ namespace ObroVik.IE
                         frame.ToString(),
                         Convert.ToInt32(statusCode),
                         cancel);
-                    traceHandler(args);
+                    handler(args);
                     cancel = args.Cancel;
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
@@ -675,14 +675,14 @@ namespace ObroVik.IE
             ref object ppDisp,
             ref bool cancel)
         {
-            ADXIENewWindow2_EventHandler traceHandler = this.newWindow2;
-            if (traceHandler != null)
+            ADXIENewWindow2_EventHandler handler = this.newWindow2;
+            if (handler != null)
                 try
                 {
                     ADXIENewWindow2EventArgs args = new ADXIENewWindow2EventArgs(
                         ppDisp,
                         cancel);
-                    traceHandler(args);
+                    handler(args);
                     // Subscribers may supply a replacement window object through PDisp and may
                     // cancel the new window. Both are written back.
                     ppDisp = args.PDisp;
@@ -698,8 +698,8 @@ namespace ObroVik.IE
             String bstrUrlContext,
             String bstrUrl)
         {
-            ADXIENewWindow3_EventHandler traceHandler = this.newWindow3;
-            if (traceHandler != null)
+            ADXIENewWindow3_EventHandler handler = this.newWindow3;
+            if (handler != null)
                 try
                 {
                     ADXIENewWindow3EventArgs args = new ADXIENewWindow3EventArgs(
@@ -708,7 +708,7 @@ namespace ObroVik.IE
                         (ADXIENWMF)((Int32)dwFlags),
                         bstrUrlContext,
                         bstrUrl);
-                    traceHandler(args);
+                    handler(args);
                     ppDisp = args.PDisp;
                     cancel = args.Cancel;
                 }
@@ -717,22 +717,22 @@ namespace ObroVik.IE
 
         internal void DoOnFullScreen(bool fullScreen)
         {
-            ADXIEOnFullScreen_EventHandler traceHandler = this.onFullScreen;
-            if (traceHandler != null)
+            ADXIEOnFullScreen_EventHandler handler = this.onFullScreen;
+            if (handler != null)
                 try
                 {
-                    traceHandler(fullScreen);
+                    handler(fullScreen);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoOnMenuBar(bool menuBar)
         {
-            ADXIEOnMenuBar_EventHandler traceHandler = this.onMenuBar;
-            if (traceHandler != null)
+            ADXIEOnMenuBar_EventHandler handler = this.onMenuBar;
+            if (handler != null)
                 try
                 {
-                    traceHandler(menuBar);
+                    handler(menuBar);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
@@ -758,77 +758,77 @@ namespace ObroVik.IE
 
         internal void DoOnStatusBar(bool statusBar)
         {
-            ADXIEOnStatusBar_EventHandler traceHandler = this.onStatusBar;
-            if (traceHandler != null)
+            ADXIEOnStatusBar_EventHandler handler = this.onStatusBar;
+            if (handler != null)
                 try
                 {
-                    traceHandler(statusBar);
+                    handler(statusBar);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoOnTheaterMode(bool theaterMode)
         {
-            ADXIEOnTheaterMode_EventHandler traceHandler = this.onTheaterMode;
-            if (traceHandler != null)
+            ADXIEOnTheaterMode_EventHandler handler = this.onTheaterMode;
+            if (handler != null)
                 try
                 {
-                    traceHandler(theaterMode);
+                    handler(theaterMode);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoOnToolBar(bool toolBar)
         {
-            ADXIEOnToolBar_EventHandler traceHandler = this.onToolBar;
-            if (traceHandler != null)
+            ADXIEOnToolBar_EventHandler handler = this.onToolBar;
+            if (handler != null)
                 try
                 {
-                    traceHandler(toolBar);
+                    handler(toolBar);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoOnVisible(bool visible)
         {
-            ADXIEOnVisible_EventHandler traceHandler = this.onVisible;
-            if (traceHandler != null)
+            ADXIEOnVisible_EventHandler handler = this.onVisible;
+            if (handler != null)
                 try
                 {
-                    traceHandler(visible);
+                    handler(visible);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoPrintTemplateInstantiation(object pDisp)
         {
-            ADXIEPrintTemplateInstantiation_EventHandler traceHandler = this.printTemplateInstantiation;
-            if (traceHandler != null)
+            ADXIEPrintTemplateInstantiation_EventHandler handler = this.printTemplateInstantiation;
+            if (handler != null)
                 try
                 {
-                    traceHandler(pDisp);
+                    handler(pDisp);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoPrintTemplateTeardown(object pDisp)
         {
-            ADXIEPrintTemplateTeardown_EventHandler traceHandler = this.printTemplateTeardown;
-            if (traceHandler != null)
+            ADXIEPrintTemplateTeardown_EventHandler handler = this.printTemplateTeardown;
+            if (handler != null)
                 try
                 {
-                    traceHandler(pDisp);
+                    handler(pDisp);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoPrivacyImpactedStateChange(bool bImpacted)
         {
-            ADXIEPrivacyImpactedStateChange_EventHandler traceHandler = this.privacyImpactedStateChange;
-            if (traceHandler != null)
+            ADXIEPrivacyImpactedStateChange_EventHandler handler = this.privacyImpactedStateChange;
+            if (handler != null)
                 try
                 {
-                    traceHandler(bImpacted);
+                    handler(bImpacted);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
@@ -837,11 +837,11 @@ namespace ObroVik.IE
             Int32 progress,
             Int32 progressMax)
         {
-            ADXIEProgressChange_EventHandler traceHandler = this.progressChange;
-            if (traceHandler != null)
+            ADXIEProgressChange_EventHandler handler = this.progressChange;
+            if (handler != null)
                 try
                 {
-                    traceHandler(
+                    handler(
                         progress,
                         progressMax);
                 }
@@ -850,45 +850,45 @@ namespace ObroVik.IE
 
         internal void DoPropertyChange(string szProperty)
         {
-            ADXIEPropertyChange_EventHandler traceHandler = this.propertyChange;
-            if (traceHandler != null)
+            ADXIEPropertyChange_EventHandler handler = this.propertyChange;
+            if (handler != null)
                 try
                 {
-                    traceHandler(szProperty);
+                    handler(szProperty);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoSetSecureLockIcon(Int32 secureLockIcon)
         {
-            ADXIESetSecureLockIcon_EventHandler traceHandler = this.setSecureLockIcon;
-            if (traceHandler != null)
+            ADXIESetSecureLockIcon_EventHandler handler = this.setSecureLockIcon;
+            if (handler != null)
                 try
                 {
                     // The raw value is cast to the enum without a range check.
-                    traceHandler((ADXIESecureLockIconConstants)secureLockIcon);
+                    handler((ADXIESecureLockIconConstants)secureLockIcon);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoStatusTextChange(String text)
         {
-            ADXIEStatusTextChange_EventHandler traceHandler = this.statusTextChange;
-            if (traceHandler != null)
+            ADXIEStatusTextChange_EventHandler handler = this.statusTextChange;
+            if (handler != null)
                 try
                 {
-                    traceHandler(text);
+                    handler(text);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoTitleChange(String text)
         {
-            ADXIETitleChange_EventHandler traceHandler = this.titleChange;
-            if (traceHandler != null)
+            ADXIETitleChange_EventHandler handler = this.titleChange;
+            if (handler != null)
                 try
                 {
-                    traceHandler(text);
+                    handler(text);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
@@ -906,14 +906,14 @@ namespace ObroVik.IE
 
         internal void DoWindowClosing(bool isChildWindow, ref bool cancel)
         {
-            ADXIEWindowClosing_EventHandler traceHandler = this.windowClosing;
-            if (traceHandler != null)
+            ADXIEWindowClosing_EventHandler handler = this.windowClosing;
+            if (handler != null)
                 try
                 {
                     ADXIEWindowClosingEventArgs args = new ADXIEWindowClosingEventArgs(
                         isChildWindow,
                         cancel);
-                    traceHandler(args);
+                    handler(args);
                     // The cancel flag from subscribers decides whether the browser goes on closing
                     // the window.
                     cancel = args.Cancel;
@@ -923,66 +923,66 @@ namespace ObroVik.IE
 
         internal void DoWindowSetHeight(Int32 height)
         {
-            ADXIEWindowSetHeight_EventHandler traceHandler = this.windowSetHeight;
-            if (traceHandler != null)
+            ADXIEWindowSetHeight_EventHandler handler = this.windowSetHeight;
+            if (handler != null)
                 try
                 {
-                    traceHandler(height);
+                    handler(height);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoWindowSetLeft(Int32 left)
         {
-            ADXIEWindowSetLeft_EventHandler traceHandler = this.windowSetLeft;
-            if (traceHandler != null)
+            ADXIEWindowSetLeft_EventHandler handler = this.windowSetLeft;
+            if (handler != null)
                 try
                 {
-                    traceHandler(left);
+                    handler(left);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoWindowSetResizable(bool resizable)
         {
-            ADXIEWindowSetResizable_EventHandler traceHandler = this.windowSetResizable;
-            if (traceHandler != null)
+            ADXIEWindowSetResizable_EventHandler handler = this.windowSetResizable;
+            if (handler != null)
                 try
                 {
-                    traceHandler(resizable);
+                    handler(resizable);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoWindowSetTop(Int32 top)
         {
-            ADXIEWindowSetTop_EventHandler traceHandler = this.windowSetTop;
-            if (traceHandler != null)
+            ADXIEWindowSetTop_EventHandler handler = this.windowSetTop;
+            if (handler != null)
                 try
                 {
-                    traceHandler(top);
+                    handler(top);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoWindowSetWidth(Int32 width)
         {
-            ADXIEWindowSetWidth_EventHandler traceHandler = this.windowSetWidth;
-            if (traceHandler != null)
+            ADXIEWindowSetWidth_EventHandler handler = this.windowSetWidth;
+            if (handler != null)
                 try
                 {
-                    traceHandler(width);
+                    handler(width);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
 
         internal void DoSetPhishingFilterStatus(int phishingFilterStatus)
         {
-            ADXIESetPhishingFilterStatus_EventHandler traceHandler = this.setPhishingFilterStatus;
-            if (traceHandler != null)
+            ADXIESetPhishingFilterStatus_EventHandler handler = this.setPhishingFilterStatus;
+            if (handler != null)
                 try
                 {
-                    traceHandler(phishingFilterStatus);
+                    handler(phishingFilterStatus);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
@@ -991,13 +991,13 @@ namespace ObroVik.IE
             UInt32 dwWindowStateFlags,
             UInt32 dwValidFlagsMask)
         {
-            ADXIEWindowStateChanged_EventHandler traceHandler = this.windowStateChanged;
-            if (traceHandler != null)
+            ADXIEWindowStateChanged_EventHandler handler = this.windowStateChanged;
+            if (handler != null)
                 try
                 {
                     // Both values are reinterpreted as signed before the enum cast, so every bit
                     // of the flags and the mask reaches subscribers.
-                    traceHandler(
+                    handler(
                         (ADXIEWindowState)((Int32)dwWindowStateFlags),
                         (ADXIEWindowState)((Int32)dwValidFlagsMask));
                 }
@@ -1152,49 +1152,49 @@ namespace ObroVik.IE
             }
 
             public void BeforeNavigate2(
-                object obj1,
-                ref object objRef1,
-                ref object objRef2,
-                ref object objRef3,
-                ref object objRef4,
-                ref object objRef5,
-                ref bool flagRef1)
+                object pDisp,
+                ref object url,
+                ref object flags,
+                ref object targetFrameName,
+                ref object postData,
+                ref object headers,
+                ref bool cancel)
             {
                 if (this.m_BeforeNavigate2Delegate != null)
                     this.m_BeforeNavigate2Delegate(
-                        obj1,
-                        ref objRef1,
-                        ref objRef2,
-                        ref objRef3,
-                        ref objRef4,
-                        ref objRef5,
-                        ref flagRef1);
+                        pDisp,
+                        ref url,
+                        ref flags,
+                        ref targetFrameName,
+                        ref postData,
+                        ref headers,
+                        ref cancel);
             }
 
             public void ClientToHostWindow(
-                ref Int32 numRef1,
-                ref Int32 numRef2)
+                ref Int32 cx,
+                ref Int32 cy)
             {
                 if (this.m_ClientToHostWindowDelegate != null)
                     this.m_ClientToHostWindowDelegate(
-                        ref numRef1,
-                        ref numRef2);
+                        ref cx,
+                        ref cy);
             }
 
             public void CommandStateChange(
-                Int32 num1,
-                bool flag1)
+                Int32 command,
+                bool enable)
             {
                 if (this.m_CommandStateChangeDelegate != null)
-                    this.m_CommandStateChangeDelegate(num1, flag1);
+                    this.m_CommandStateChangeDelegate(command, enable);
             }
 
             public void DocumentComplete(
-                object obj1,
-                ref object objRef1)
+                object pDisp,
+                ref object url)
             {
                 if (this.m_DocumentCompleteDelegate != null)
-                    this.m_DocumentCompleteDelegate(obj1, ref objRef1);
+                    this.m_DocumentCompleteDelegate(pDisp, ref url);
             }
 
             public void DownloadBegin()
@@ -1210,71 +1210,71 @@ namespace ObroVik.IE
             }
 
             public void FileDownload(
-                bool bActiveDocument,
-                ref bool flagRef1)
+                bool activeDocument,
+                ref bool cancel)
             {
                 if (this.m_FileDownloadDelegate != null)
-                    this.m_FileDownloadDelegate(bActiveDocument, ref flagRef1);
+                    this.m_FileDownloadDelegate(activeDocument, ref cancel);
             }
 
             public void NavigateComplete2(
-                object obj1,
-                ref object objRef1)
+                object pDisp,
+                ref object url)
             {
                 if (this.m_NavigateComplete2Delegate != null)
-                    this.m_NavigateComplete2Delegate(obj1, ref objRef1);
+                    this.m_NavigateComplete2Delegate(pDisp, ref url);
             }
 
             public void NavigateError(
-                object obj1,
-                ref object objRef1,
-                ref object objRef2,
-                ref object objRef3,
-                ref bool flagRef1)
+                object pDisp,
+                ref object url,
+                ref object frame,
+                ref object statusCode,
+                ref bool cancel)
             {
                 if (this.m_NavigateErrorDelegate != null)
                     this.m_NavigateErrorDelegate(
-                        obj1,
-                        ref objRef1,
-                        ref objRef2,
-                        ref objRef3,
-                        ref flagRef1);
+                        pDisp,
+                        ref url,
+                        ref frame,
+                        ref statusCode,
+                        ref cancel);
             }
 
             public void NewWindow2(
-                ref object objRef1,
-                ref bool flagRef1)
+                ref object ppDisp,
+                ref bool cancel)
             {
                 if (this.m_NewWindow2Delegate != null)
-                    this.m_NewWindow2Delegate(ref objRef1, ref flagRef1);
+                    this.m_NewWindow2Delegate(ref ppDisp, ref cancel);
             }
 
             public void NewWindow3(
-                ref object objRef1,
-                ref bool flagRef1,
-                UInt32 num1,
-                String text1,
-                String text2)
+                ref object ppDisp,
+                ref bool cancel,
+                UInt32 dwFlags,
+                String bstrUrlContext,
+                String bstrUrl)
             {
                 if (this.m_NewWindow3Delegate != null)
                     this.m_NewWindow3Delegate(
-                        ref objRef1,
-                        ref flagRef1,
-                        num1,
-                        text1,
-                        text2);
+                        ref ppDisp,
+                        ref cancel,
+                        dwFlags,
+                        bstrUrlContext,
+                        bstrUrl);
             }
 
-            public void OnFullScreen(bool flag1)
+            public void OnFullScreen(bool fullScreen)
             {
                 if (this.m_OnFullScreenDelegate != null)
-                    this.m_OnFullScreenDelegate(flag1);
+                    this.m_OnFullScreenDelegate(fullScreen);
             }
 
-            public void OnMenuBar(bool flag1)
+            public void OnMenuBar(bool menuBar)
             {
                 if (this.m_OnMenuBarDelegate != null)
-                    this.m_OnMenuBarDelegate(flag1);
+                    this.m_OnMenuBarDelegate(menuBar);
             }
 
             public void OnQuit()
@@ -1283,126 +1283,126 @@ namespace ObroVik.IE
                     this.m_OnQuitDelegate();
             }
 
-            public void OnStatusBar(bool flag1)
+            public void OnStatusBar(bool statusBar)
             {
                 if (this.m_OnStatusBarDelegate != null)
-                    this.m_OnStatusBarDelegate(flag1);
+                    this.m_OnStatusBarDelegate(statusBar);
             }
 
-            public void OnTheaterMode(bool flag1)
+            public void OnTheaterMode(bool theaterMode)
             {
                 if (this.m_OnTheaterModeDelegate != null)
-                    this.m_OnTheaterModeDelegate(flag1);
+                    this.m_OnTheaterModeDelegate(theaterMode);
             }
 
-            public void OnToolBar(bool flag1)
+            public void OnToolBar(bool toolBar)
             {
                 if (this.m_OnToolBarDelegate != null)
-                    this.m_OnToolBarDelegate(flag1);
+                    this.m_OnToolBarDelegate(toolBar);
             }
 
-            public void OnVisible(bool flag1)
+            public void OnVisible(bool visible)
             {
                 if (this.m_OnVisibleDelegate != null)
-                    this.m_OnVisibleDelegate(flag1);
+                    this.m_OnVisibleDelegate(visible);
             }
 
-            public void PrintTemplateInstantiation(object obj1)
+            public void PrintTemplateInstantiation(object pDisp)
             {
                 if (this.m_PrintTemplateInstantiationDelegate != null)
-                    this.m_PrintTemplateInstantiationDelegate(obj1);
+                    this.m_PrintTemplateInstantiationDelegate(pDisp);
             }
 
-            public void PrintTemplateTeardown(object obj1)
+            public void PrintTemplateTeardown(object pDisp)
             {
                 if (this.m_PrintTemplateTeardownDelegate != null)
-                    this.m_PrintTemplateTeardownDelegate(obj1);
+                    this.m_PrintTemplateTeardownDelegate(pDisp);
             }
 
-            public void PrivacyImpactedStateChange(bool flag1)
+            public void PrivacyImpactedStateChange(bool bImpacted)
             {
                 if (this.m_PrivacyImpactedStateChangeDelegate != null)
-                    this.m_PrivacyImpactedStateChangeDelegate(flag1);
+                    this.m_PrivacyImpactedStateChangeDelegate(bImpacted);
             }
 
-            public void ProgressChange(Int32 num1, Int32 num2)
+            public void ProgressChange(Int32 progress, Int32 progressMax)
             {
                 if (this.m_ProgressChangeDelegate != null)
-                    this.m_ProgressChangeDelegate(num1, num2);
+                    this.m_ProgressChangeDelegate(progress, progressMax);
             }
 
-            public void PropertyChange(String text1)
+            public void PropertyChange(String szProperty)
             {
                 if (this.m_PropertyChangeDelegate != null)
-                    this.m_PropertyChangeDelegate(text1);
+                    this.m_PropertyChangeDelegate(szProperty);
             }
 
-            public void SetSecureLockIcon(Int32 num1)
+            public void SetSecureLockIcon(Int32 secureLockIcon)
             {
                 if (this.m_SetSecureLockIconDelegate != null)
-                    this.m_SetSecureLockIconDelegate(num1);
+                    this.m_SetSecureLockIconDelegate(secureLockIcon);
             }
 
-            public void StatusTextChange(String text1)
+            public void StatusTextChange(String text)
             {
                 if (this.m_StatusTextChangeDelegate != null)
-                    this.m_StatusTextChangeDelegate(text1);
+                    this.m_StatusTextChangeDelegate(text);
             }
 
-            public void TitleChange(String text1)
+            public void TitleChange(String text)
             {
                 if (this.m_TitleChangeDelegate != null)
-                    this.m_TitleChangeDelegate(text1);
+                    this.m_TitleChangeDelegate(text);
             }
 
             public void UpdatePageStatus(
-                object obj1,
-                ref object objRef1,
-                ref object objRef2)
+                object pDisp,
+                ref object nPage,
+                ref object fDone)
             {
                 if (this.m_UpdatePageStatusDelegate != null)
                     this.m_UpdatePageStatusDelegate(
-                        obj1,
-                        ref objRef1,
-                        ref objRef2);
+                        pDisp,
+                        ref nPage,
+                        ref fDone);
             }
 
             public void WindowClosing(
-                bool flag1,
-                ref bool flagRef1)
+                bool isChildWindow,
+                ref bool cancel)
             {
                 if (this.m_WindowClosingDelegate != null)
-                    this.m_WindowClosingDelegate(flag1, ref flagRef1);
+                    this.m_WindowClosingDelegate(isChildWindow, ref cancel);
             }
 
-            public void WindowSetHeight(Int32 num1)
+            public void WindowSetHeight(Int32 height)
             {
                 if (this.m_WindowSetHeightDelegate != null)
-                    this.m_WindowSetHeightDelegate(num1);
+                    this.m_WindowSetHeightDelegate(height);
             }
 
-            public void WindowSetLeft(Int32 num1)
+            public void WindowSetLeft(Int32 left)
             {
                 if (this.m_WindowSetLeftDelegate != null)
-                    this.m_WindowSetLeftDelegate(num1);
+                    this.m_WindowSetLeftDelegate(left);
             }
 
-            public void WindowSetResizable(bool flag1)
+            public void WindowSetResizable(bool resizable)
             {
                 if (this.m_WindowSetResizableDelegate != null)
-                    this.m_WindowSetResizableDelegate(flag1);
+                    this.m_WindowSetResizableDelegate(resizable);
             }
 
-            public void WindowSetTop(Int32 num1)
+            public void WindowSetTop(Int32 top)
             {
                 if (this.m_WindowSetTopDelegate != null)
-                    this.m_WindowSetTopDelegate(num1);
+                    this.m_WindowSetTopDelegate(top);
             }
 
-            public void WindowSetWidth(Int32 num1)
+            public void WindowSetWidth(Int32 width)
             {
                 if (this.m_WindowSetWidthDelegate != null)
-                    this.m_WindowSetWidthDelegate(num1);
+                    this.m_WindowSetWidthDelegate(width);
             }
 
             public void SetPhishingFilterStatus(Int32 phishingFilterStatus)

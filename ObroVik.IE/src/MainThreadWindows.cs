@@ -206,11 +206,11 @@ namespace ObroVik.IE
 		///   Connects to the main window handler.
 		/// </summary>
 		/// <param name="hwnd">A handle to the main window</param>
-		/// <param name="hativeHandle">A handle that is passed on with the quick tabs search</param>
+		/// <param name="nativeHandle">A handle that is passed on with the quick tabs search</param>
 		/// <param name="tabbedBrowsing">True if tabbed browsing is enabled</param>
 		/// <param name="quickTabs">True if the quick tabs window is used</param>
 		/// <returns>The handle to the parent window inside the tab band</returns>
-		public IntPtr ConnectToMainWindow(IntPtr hwnd, int hativeHandle, bool tabbedBrowsing, bool quickTabs)
+		public IntPtr ConnectToMainWindow(IntPtr hwnd, int nativeHandle, bool tabbedBrowsing, bool quickTabs)
 		{
 			if(!(connected))
 			{
@@ -282,7 +282,7 @@ namespace ObroVik.IE
 				{
 					// The second int of the block is written only here, before the find request;
 					// the handlers read it back at lParam + 4 as the window to post results to.
-					Marshal.WriteInt32(new IntPtr(lpSubClassID.ToInt32() + 4), hativeHandle);
+					Marshal.WriteInt32(new IntPtr(lpSubClassID.ToInt32() + 4), nativeHandle);
 					Win32.PostMessage(hwndParent, WM_FINDQUICKTABS, IntPtr.Zero, lpSubClassID);
 				}
 			}
@@ -391,7 +391,7 @@ namespace ObroVik.IE
 			// at lParam + 4.
 			if(msg == WM_CLICKTAB)
 			{
-				int myBool = 1;
+				int found = 1;
 				lock(CurrentInstance)
 				{
 					int domain = Marshal.ReadInt32(new IntPtr(lParam));
@@ -407,7 +407,7 @@ namespace ObroVik.IE
 
 								if(accTab != null)
 								{
-									myBool = 0;
+									found = 0;
 									int cChildren = accTab.accChildCount;
 									object[] rgvarChildren = new object[cChildren];
 									int pcObtained;
@@ -425,7 +425,7 @@ namespace ObroVik.IE
 												string name = child.get_accName(0);
 												if(Globals.CompareOBDELIXStrings(name, tabName))
 												{
-													myBool = 1;
+													found = 1;
 													child.accDoDefaultAction(0);
 													break;
 												}
@@ -438,14 +438,14 @@ namespace ObroVik.IE
 						}
 
 						//PostMessage
-						int PtrToLParam = Marshal.ReadInt32(new IntPtr(lParam + 4));
-						return Win32.PostMessage(new IntPtr(PtrToLParam), WM_CLICKTAB, new IntPtr(wParam), new IntPtr(myBool));
+						int replyWindow = Marshal.ReadInt32(new IntPtr(lParam + 4));
+						return Win32.PostMessage(new IntPtr(replyWindow), WM_CLICKTAB, new IntPtr(wParam), new IntPtr(found));
 					}
 				}
 			}
 			else if(msg == WM_LOCATETABNAME)
 			{
-				int myBool = 1;
+				int found = 1;
 				lock(CurrentInstance)
 				{
 					int domain = Marshal.ReadInt32(new IntPtr(lParam));
@@ -462,7 +462,7 @@ namespace ObroVik.IE
 								if(accTab != null)
 								{
 									Accessibility.IAccessible accTabHighlighted = null;
-									myBool = 0;
+									found = 0;
 									int cChildren = accTab.accChildCount;
 									object[] rgvarChildren = new object[cChildren];
 									int pcObtained;
@@ -480,7 +480,7 @@ namespace ObroVik.IE
 												// nothing is clicked but the result is still 1.
 												if(Globals.CompareOBDELIXStrings(name, tabName))
 												{
-													myBool = 1;
+													found = 1;
 													if(accTabHighlighted == null)
 														break;
 													accTabHighlighted.accDoDefaultAction(0);
@@ -499,14 +499,14 @@ namespace ObroVik.IE
 						}
 
 						//PostMessage
-						int PtrToLParam = Marshal.ReadInt32(new IntPtr(lParam + 4));
-						return Win32.PostMessage(new IntPtr(PtrToLParam), WM_LOCATETABNAME, new IntPtr(wParam), new IntPtr(myBool));
+						int replyWindow = Marshal.ReadInt32(new IntPtr(lParam + 4));
+						return Win32.PostMessage(new IntPtr(replyWindow), WM_LOCATETABNAME, new IntPtr(wParam), new IntPtr(found));
 					}
 				}
 			}
 			else if(msg == WM_LOCATETABNAMER)
 			{
-				int myBool = 1;
+				int found = 1;
 				lock(CurrentInstance)
 				{
 					int domain = Marshal.ReadInt32(new IntPtr(lParam));
@@ -523,7 +523,7 @@ namespace ObroVik.IE
 								if(accTab != null)
 								{
 									Accessibility.IAccessible accTabHighlighted = null;
-									myBool = 0;
+									found = 0;
 									int cChildren = accTab.accChildCount;
 									object[] rgvarChildren = new object[cChildren];
 									int pcObtained;
@@ -542,7 +542,7 @@ namespace ObroVik.IE
 												string name = child.get_accName(0);
 												if(Globals.CompareOBDELIXStrings(name, tabName))
 												{
-													myBool = 1;
+													found = 1;
 													if(accTabHighlighted == null)
 														break;
 													accTabHighlighted.accDoDefaultAction(0);
@@ -561,8 +561,8 @@ namespace ObroVik.IE
 						}
 
 						//PostMessage
-						int PtrToLParam = Marshal.ReadInt32(new IntPtr(lParam + 4));
-						return Win32.PostMessage(new IntPtr(PtrToLParam), WM_LOCATETABNAMER, new IntPtr(wParam), new IntPtr(myBool));
+						int replyWindow = Marshal.ReadInt32(new IntPtr(lParam + 4));
+						return Win32.PostMessage(new IntPtr(replyWindow), WM_LOCATETABNAMER, new IntPtr(wParam), new IntPtr(found));
 					}
 				}
 			}
@@ -775,7 +775,7 @@ namespace ObroVik.IE
 									}
 								}
 
-								//reuqery, during tabbed browsing after navigating
+								//requery, during tabbed browsing after navigating
 								//the quick tabs window may not be visible yet
 								timer.Enabled = true;
 							}
@@ -801,7 +801,7 @@ namespace ObroVik.IE
 		}
 		
 		/// <summary>
-		///   Represents the method that handles the messages from the window that contains the tab acctivation button.
+		///   Represents the method that handles the messages from the window that contains the tab activation button.
 		/// </summary>
 		/// <param name="hwnd">Handle to window</param>
 		/// <param name="msg">Message ID</param>
