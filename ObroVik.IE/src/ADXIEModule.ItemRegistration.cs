@@ -66,7 +66,7 @@ namespace ObroVik.IE
 									// it. If the type is not an ADXIEBar, bar is null and reading
 									// its Size throws, and the outer catch ends the registration
 									// silently.
-									bar = Activator.CreateInstance(t, new object[] {(int)0}) as ADXIEBar;
+									bar = Activator.CreateInstance(t, new object[] {0}) as ADXIEBar;
 
 									// Without MenuText, no CLSID text, category, Explorer Bars
 									// entry or tool button is written. Only the category cache

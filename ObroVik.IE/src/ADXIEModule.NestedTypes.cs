@@ -93,7 +93,7 @@ namespace ObroVik.IE
 				{
 					this.disposed = true;
 					this.tmTicker.Enabled = false;
-					if (disposing && !Handle.Equals((IntPtr)0))
+					if (disposing && !Handle.Equals(IntPtr.Zero))
 						this.DestroyHandle();
 				}
 			}
@@ -131,12 +131,9 @@ namespace ObroVik.IE
 					// virtual key code, and is passed unchanged to DoShortcutAction.
 					if (m.Msg == 0x0100) // WM_KEYDOWN
 					{
-						IntPtr param = m.WParam;
-
-						int command = param.ToInt32();
-						this.module.DoShortcutAction(command);
+						this.module.DoShortcutAction(m.WParam.ToInt32());
 					}
-					else if (m.Msg > 0x0400) // WM_USER
+					else if (m.Msg > Win32.WM_USER)
 					{
 						// Serializes the counters and the ticker fields against other code that
 						// locks this instance.
@@ -155,8 +152,7 @@ namespace ObroVik.IE
 									// maximum at 100, the 101st message in a row without lParam 1
 									// gives -1.
 									this.prevTabIterations++;
-									IntPtr lparam = m.LParam;
-									int qtIterationsPrev = lparam.ToInt32();
+									int qtIterationsPrev = m.LParam.ToInt32();
 									if (qtIterationsPrev == 1)
 									{
 										this.prevTabIterations = 0;
@@ -174,8 +170,7 @@ namespace ObroVik.IE
 									// Same three-way rule as the previous-tab case, with its own
 									// counter, so the two directions never share a count.
 									this.nextTabIterations++;
-									IntPtr lparam1 = m.LParam;
-									int qtIterationsNext = lparam1.ToInt32();
+									int qtIterationsNext = m.LParam.ToInt32();
 									if (qtIterationsNext == 1)
 									{
 										this.nextTabIterations = 0;
@@ -193,8 +188,7 @@ namespace ObroVik.IE
 									// Same three-way rule again, with a counter kept only for
 									// activation requests.
 									this.activateTabIterations++;
-									IntPtr lparam2 = m.LParam;
-									int qtIterationsActivation = lparam2.ToInt32();
+									int qtIterationsActivation = m.LParam.ToInt32();
 									if (qtIterationsActivation == 1)
 									{
 										this.activateTabIterations = 0;
@@ -946,10 +940,9 @@ namespace ObroVik.IE
 						ADXIEModule module = ObroVik.IE.ADXIEModule.CurrentInstance[threadId] as ADXIEModule;
 						if (index >= 0 && index < module.ContextMenu.Count)
 						{
-							object htmlDocument = null;
 							// Late-bound property read, because the window arrives as an untyped
 							// COM object.
-							htmlDocument = htmlWindow.GetType().InvokeMember("document", System.Reflection.BindingFlags.GetProperty, null, htmlWindow, null);
+							object htmlDocument = htmlWindow.GetType().InvokeMember("document", System.Reflection.BindingFlags.GetProperty, null, htmlWindow, null);
 							ADXIEContextMenuCommandItem menu = (ADXIEContextMenuCommandItem)module.ContextMenu[index];
 							menu.DoClick(htmlDocument);
 						}
@@ -1091,8 +1084,7 @@ namespace ObroVik.IE
 						ADXIEModule module = ObroVik.IE.ADXIEModule.CurrentInstance[threadId] as ADXIEModule;
 						if (index >= 0 && index < module.Commands.Count)
 						{
-							object htmlDocument = null;
-							htmlDocument = htmlWindow.GetType().InvokeMember("document", System.Reflection.BindingFlags.GetProperty, null, htmlWindow, null);
+							object htmlDocument = htmlWindow.GetType().InvokeMember("document", System.Reflection.BindingFlags.GetProperty, null, htmlWindow, null);
 							ADXIECommandItem	command = (ADXIECommandItem)module.Commands[index];
 							command.DoClick(htmlDocument);
 						}

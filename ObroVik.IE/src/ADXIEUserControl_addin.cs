@@ -336,7 +336,7 @@ namespace ObroVik.IE
                             bool alt = ((Win32.GetKeyState(Win32.VK_LMENU) & 256) == 256) || ((Win32.GetKeyState(Win32.VK_RMENU) & 256) == 256);
                             //
                             // ignore the modifier keys: CTRL, SHIFT or ALT
-                            if (iMessage != 16 && iMessage != 17 && iMessage != 18 && usPrevState == 0 && usState == 0) {
+                            if (iMessage != (int)Keys.ShiftKey && iMessage != (int)Keys.ControlKey && iMessage != (int)Keys.Menu && usPrevState == 0 && usState == 0) {
                                 // Example: Ctrl and Shift held with key code 65 give
                                 // "Ctrl+Shift+A", which is upper-cased to "CTRL+SHIFT+A" before
                                 // the lookup.
@@ -398,7 +398,7 @@ namespace ObroVik.IE
 			Keys kkey = (Keys)key;
 			// Alt alone produces "Alt+" plus the key name, which is the same text the general
 			// branch would build.
-			if(!ctrl && !shift && alt != false) {
+			if(!ctrl && !shift && alt) {
 				skey = "Alt+" + kkey.ToString();
 			}
 			else {
@@ -705,7 +705,7 @@ namespace ObroVik.IE
                     ADXIENewWindow3EventArgs args = new ADXIENewWindow3EventArgs(
                         ppDisp,
                         cancel,
-                        (ADXIENWMF)((Int32)dwFlags),
+                        (ADXIENWMF)dwFlags,
                         bstrUrlContext,
                         bstrUrl);
                     handler(args);
@@ -995,11 +995,10 @@ namespace ObroVik.IE
             if (handler != null)
                 try
                 {
-                    // Both values are reinterpreted as signed before the enum cast, so every bit
-                    // of the flags and the mask reaches subscribers.
+                    // Every bit of the flags and the mask reaches subscribers.
                     handler(
-                        (ADXIEWindowState)((Int32)dwWindowStateFlags),
-                        (ADXIEWindowState)((Int32)dwValidFlagsMask));
+                        (ADXIEWindowState)dwWindowStateFlags,
+                        (ADXIEWindowState)dwValidFlagsMask);
                 }
                 catch (Exception ex) { DoError(this, ADXIEExternalException.Wrap(ex)); }
         }
@@ -1047,10 +1046,7 @@ namespace ObroVik.IE
                      // This is the shortcut message posted by ProcessKeys. Its wParam is the
                      // shortcut's position in the sorted list.
                      if(m.Msg == 256) {
-                         int pos;
-                         System.IntPtr wpos = m.WParam;
-                         pos = wpos.ToInt32();
-                         this.module.DoShortcutAction(pos);
+                         this.module.DoShortcutAction(m.WParam.ToInt32());
                      }
                      else if(m.Msg > Win32.WM_USER) {
                          // The lock is taken on this messaging window, not on the control, so it
@@ -1073,7 +1069,7 @@ namespace ObroVik.IE
                                  case 11781:
                                      this.module.DoConnect();
                                      break;
-                                 case 11796:
+                                 case (int)ADXIEMsgWParam.WM_OBDELIX_MOUSE_ACTIVATE:
                                      this.module.DoMouseActivate(m.WParam.ToInt32(), m.LParam.ToInt32());
                                      break;
                                  default:
@@ -1435,11 +1431,7 @@ namespace ObroVik.IE
         internal void InitEvents(object hostObj)
         {
             IConnectionPoint icp = null;
-            // Guid(byte[]) requires exactly 16 bytes, and the order of this array decides the
-            // interface identity used in FindConnectionPoint.
-            byte[] Guid_DWebBrowserEvents2 = { 0xA0, 0x15, 0xA7, 0x34, 0x87, 0x65, 0xD0, 0x11, 0x92, 0x4A, 0x00, 0x20, 0xAF, 0xC7, 0xAC, 0x4D };
-
-            Guid guidWBE2 = new Guid(Guid_DWebBrowserEvents2);
+            Guid guidWBE2 = typeof(ADXIEWebBrowserEvents).GUID;
 
             m_ConnectionPointContainer = (IConnectionPointContainer)hostObj;
 

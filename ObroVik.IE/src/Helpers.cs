@@ -74,9 +74,8 @@ namespace ObroVik.IE
 
 	  public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 	  {
-      TypeConverter.StandardValuesCollection skw = new TypeConverter.StandardValuesCollection(new ADXIELoadBehavior[] { 
+      return new TypeConverter.StandardValuesCollection(new ADXIELoadBehavior[] { 
                 ADXIELoadBehavior.lbLoadAtStartup, ADXIELoadBehavior.lbLoadOnDemand, ADXIELoadBehavior.lbDisconnected});
-		  return skw;
 	  }
 
 	  public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
@@ -149,9 +148,8 @@ namespace ObroVik.IE
 
 	  public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 	  {
-      TypeConverter.StandardValuesCollection skw = new TypeConverter.StandardValuesCollection(new ADXIEToolBarPosition[] { 
+      return new TypeConverter.StandardValuesCollection(new ADXIEToolBarPosition[] { 
                 ADXIEToolBarPosition.tbpDefault, ADXIEToolBarPosition.tbpNewRow, ADXIEToolBarPosition.BeforeTabs });
-		  return skw;
 	  }
 
 	  public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
@@ -240,9 +238,8 @@ namespace ObroVik.IE
 
 	  public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 	  {
-      TypeConverter.StandardValuesCollection skw = new TypeConverter.StandardValuesCollection(new ADXIECommandMenuType[] { 
+      return new TypeConverter.StandardValuesCollection(new ADXIECommandMenuType[] { 
                 ADXIECommandMenuType.cmtNone, ADXIECommandMenuType.cmtShowInHelpMenu, ADXIECommandMenuType.cmtShowInToolsMenu});
-      return skw;
 	  }
 
 	  public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
@@ -267,26 +264,25 @@ namespace ObroVik.IE
 	    {
 	      if (destinationType == typeof(System.String))
 	      {
-	        // The incoming value is not used. The byte is read back from the edited property, so
-	        // this needs a context with a property descriptor and an instance.
-	        byte dmc = (byte)context.PropertyDescriptor.GetValue(context.Instance);
-	        // Names are joined in a fixed order, each followed by ';'. Bits: 32 Anchor, 4
-	        // Controls, 1 Default, 2 Images, 16 TextSelection, 8 Tables. For example, 6 gives
-	        // "Controls;Images;".
-	        string res = ((dmc & 32) == 32 ? "Anchor" + ";" : "") + ((dmc & 4) == 4 ? "Controls" + ";" : "") +
-                       ((dmc & 1) == 1 ? "Default" + ";" : "") + ((dmc & 2) == 2 ? "Images" + ";" : "") +
-                       ((dmc & 16) == 16 ? "TextSelection" + ";" : "") + ((dmc & 8) == 8 ? "Tables" + ";" : "");
+	        // The incoming value is not used. The contexts are read back from the edited property,
+	        // so this needs a context with a property descriptor and an instance.
+	        ADXIEMenuContexts dmc = (ADXIEMenuContexts)context.PropertyDescriptor.GetValue(context.Instance);
+	        // Names are joined in a fixed order, each followed by ';'. For example, mcControls and
+	        // mcImages give "Controls;Images;".
+	        string res = ((dmc & ADXIEMenuContexts.mcAnchor) != 0 ? "Anchor;" : "") + ((dmc & ADXIEMenuContexts.mcControls) != 0 ? "Controls;" : "") +
+                       ((dmc & ADXIEMenuContexts.mcDefault) != 0 ? "Default;" : "") + ((dmc & ADXIEMenuContexts.mcImages) != 0 ? "Images;" : "") +
+                       ((dmc & ADXIEMenuContexts.mcTextSelection) != 0 ? "TextSelection;" : "") + ((dmc & ADXIEMenuContexts.mcTables) != 0 ? "Tables;" : "");
           if (res.Length > 0)
           {
             if (res[res.Length - 1] == ';')
             {
-              // Drops the trailing separator, so 6 shows as "Controls;Images".
+              // Drops the trailing separator, so they show as "Controls;Images".
               res = res.Remove(res.Length - 1, 1);
             }
           }
           else
           {
-            // A value with none of the six bits set is shown as "All Contexts".
+            // mcAll, with none of the six flags set, is shown as "All Contexts".
             res = "All Contexts";
           }
 	        return res;
