@@ -478,24 +478,24 @@ namespace AddOn.IxneTra
 				if (this.ToolStrip.Renderer is TelroVelToolbarProfessionalRenderer == false)
 					return;
 				this.ToolStrip.Font = new Font(this.ToolStrip.Font, FontStyle.Regular);
-				CustomToolStripProfessionalRenderer r1 = new CustomToolStripProfessionalRenderer();
-				r1.EnableRenderToolStripBackground = false;
+				CustomToolStripProfessionalRenderer renderer = new CustomToolStripProfessionalRenderer();
+				renderer.EnableRenderToolStripBackground = false;
 				this.mQuickSearchResizer.Image = ExternalImageManager.Shared.GetImage(new Url("resources:/Images/ToolStripItemResizer.bmp"));
-				r1.EnableRenderToolStripBorder = false;
-				r1.EnableRoundBorder = false;
-				this.ToolStrip.Renderer = r1;
+				renderer.EnableRenderToolStripBorder = false;
+				renderer.EnableRoundBorder = false;
+				this.ToolStrip.Renderer = renderer;
 			}
 			else
 			{
 				if (this.ToolStrip.Renderer is TelroVelToolbarProfessionalRenderer)
 					return;
 				this.ToolStrip.Font = new Font(this.ToolStrip.Font, FontStyle.Bold);
-				TelroVelToolbarProfessionalRenderer r2 = new TelroVelToolbarProfessionalRenderer();
-				r2.EnableRenderToolStripBackground = true;
+				TelroVelToolbarProfessionalRenderer renderer = new TelroVelToolbarProfessionalRenderer();
+				renderer.EnableRenderToolStripBackground = true;
 				this.mQuickSearchResizer.Image = ExternalImageManager.Shared.GetImage(new Url("resources:/Images/TelroVelToolStripItemResizer.bmp"));
-				r2.EnableRenderToolStripBorder = false;
-				r2.EnableRoundBorder = false;
-				this.ToolStrip.Renderer = r2;
+				renderer.EnableRenderToolStripBorder = false;
+				renderer.EnableRoundBorder = false;
+				this.ToolStrip.Renderer = renderer;
 			}
 		}
 
@@ -520,8 +520,8 @@ namespace AddOn.IxneTra
 			new HelpDoSearchCommand().AddTo(this, this.ToolStrip);
 			// The resizer needs the combo box it controls. PostInit is called last, once all items
 			// are on the strip.
-			ToolStripItemResizer ir = this.mQuickSearchResizer = new ToolStripItemResizer(this.mQuickSearch, new HelpQuickSearchCommand());
-			this.ToolStrip.Items.Add(ir);
+			this.mQuickSearchResizer = new ToolStripItemResizer(this.mQuickSearch, new HelpQuickSearchCommand());
+			this.ToolStrip.Items.Add(this.mQuickSearchResizer);
 			(new MenuWebHelpCommand()).AddTo(this, this.ToolStrip);
 
 			(new MenuLansaTixCommand()).AddTo(this, this.ToolStrip);
@@ -582,9 +582,9 @@ namespace AddOn.IxneTra
 
 			// add about button
 
-			ToolStripItem im = new IxneTraHelpAboutCommand().AddTo(this, this.ToolStrip);
+			ToolStripItem aboutItem = new IxneTraHelpAboutCommand().AddTo(this, this.ToolStrip);
 			// Right alignment keeps the About button at the far end of the strip.
-			im.Alignment = ToolStripItemAlignment.Right;
+			aboutItem.Alignment = ToolStripItemAlignment.Right;
 
 			this.mQuickSearchResizer.PostInit();
 		}
@@ -1812,8 +1812,7 @@ namespace AddOn.IxneTra
 				// status message until the next download completes.
 				if (this.mRemoteHelpSystemController != null && this.mRemoteHelpSystemController.SavedException != null && !(this.mRemoteHelpSystemController.SavedException is ThreadUserAbortedException)) 
 				{
-					string m = string.Format("{0}", this.mRemoteHelpSystemController.SavedException.Message);
-					this.UA.ReportException(m);
+					this.UA.ReportException(this.mRemoteHelpSystemController.SavedException.Message);
 				}
 			}
 			return true;

@@ -47,7 +47,7 @@ namespace TELTATRO.AppKit
     using System.Drawing;
 
     /// <summary>
-    /// Declared in the B3.AppKit namespace, yet its image is looked up through
+    /// Declared in the TELTATRO.AppKit namespace, yet its image is looked up through
     /// AddOn.IxneTra.Resources with a "IxneTra/" key like the add-on's other images.
     /// </summary>
     [MenuCommandGroup]
@@ -72,7 +72,7 @@ namespace TELTATRO.AppKit
     }
 
 
-}//namespace B3.AppKit
+}//namespace TELTATRO.AppKit
 
 namespace AddOn.IxneTra
 {
