@@ -24,7 +24,7 @@ namespace TELTATRO.AppHotKeyKit
 			IntPtr hWnd,
 			int id,
 			int fsModifiers,
-			int vlc
+			int vk
 		);
 
 		[DllImport("user32.dll")]

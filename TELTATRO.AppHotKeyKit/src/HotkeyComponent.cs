@@ -90,7 +90,7 @@ namespace TELTATRO.AppHotKeyKit
 
 
 
-			bool success=User32.RegisterHotKey(m_Window.Handle, RegisterId, (int) mods, (int) keys);
+			bool success=User32.RegisterHotKey(m_Window.Handle, RegisterId, mods, (int) keys);
 			if(!success) {
 				throw new AppKitException(string.Format(LocalizedStrings.Get(2, "Failed to register hotkey: {0}"), k.ToString()));
 			}
