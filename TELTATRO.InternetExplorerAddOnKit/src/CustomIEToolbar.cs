@@ -135,10 +135,10 @@ namespace TELTATRO.InternetExplorerAddOnKit
 
 		void NewUpdatesAvailable()
 		{
-			DateTime tim = Registry.Shared.GetDateTime("NextUpdateCheck", DateTime.MinValue);
+			DateTime nextCheck = Registry.Shared.GetDateTime("NextUpdateCheck", DateTime.MinValue);
 			// The user chose to be reminded later and the snooze time has not passed yet, so
 			// nothing is shown.
-			if (tim > DateTime.Now)
+			if (nextCheck > DateTime.Now)
 				return;
 
 			String message = String.Format("There are new update(s) available for {0}.\n\nDo you want to view them?", GlobalVariables.ProgramTitle);
@@ -153,8 +153,7 @@ namespace TELTATRO.InternetExplorerAddOnKit
 				// until 10:00 tomorrow when chosen at 10:00 today.
 				if (dr == DialogResult.Retry)
 				{
-					DateTime next = DateTime.Now;
-					next = next.Add(new TimeSpan(1, 0, 0, 0));
+					DateTime next = DateTime.Now.Add(new TimeSpan(1, 0, 0, 0));
 					Registry.Shared.Set("NextUpdateCheck", next);
 					return;
 				}
