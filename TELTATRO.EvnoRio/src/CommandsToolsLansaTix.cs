@@ -12,7 +12,6 @@ namespace TELTATRO.EvnoRio {
   public class CreateLansaTixDialog : Dialog {
     public CreateLansaTixDialog() {
       InitializeComponent();
-      return;
     }
 
     protected override void OnAcceptInput(EventArgs e) {

@@ -42,7 +42,7 @@ namespace TELTATRO.EvnoRio
 
 		public XmlNode CreditCardsRoot
 		{
-			get { return XmlNodeWrapper.AquireChild(this.Root, "CreditCards"); }
+			get { return XmlNodeWrapper.AcquireChild(this.Root, "CreditCards"); }
 		}
 
 		public static IUrl Folder
@@ -52,7 +52,7 @@ namespace TELTATRO.EvnoRio
 
 		public XmlNode FormsRoot
 		{
-			get { return XmlNodeWrapper.AquireChild(this.Root, "Forms"); }
+			get { return XmlNodeWrapper.AcquireChild(this.Root, "Forms"); }
 		}
 
 		public bool IsOpen
@@ -60,7 +60,7 @@ namespace TELTATRO.EvnoRio
 			get { return mOpen; }
 		}
 
-		public int MilliscondsToNextAutoClose
+		public int MillisecondsToNextAutoClose
 		{
 			get
 			{
@@ -80,7 +80,7 @@ namespace TELTATRO.EvnoRio
 
 		public XmlNode PasswordsRoot
 		{
-			get { return XmlNodeWrapper.AquireChild(this.Root, "Passwords"); }
+			get { return XmlNodeWrapper.AcquireChild(this.Root, "Passwords"); }
 		}
 
 		public XmlNode Root
@@ -159,8 +159,7 @@ namespace TELTATRO.EvnoRio
 				using (CryptoStream crypto = new CryptoStream(mem, managed.CreateDecryptor(key, smIV), CryptoStreamMode.Read))
 				using (StreamReader reader = new StreamReader(crypto))
 				{
-					string result = reader.ReadToEnd();
-					return result;
+					return reader.ReadToEnd();
 				}
 			}
 		}
@@ -206,7 +205,7 @@ namespace TELTATRO.EvnoRio
 				} 
 				else 
 				{ 
-					int numerator = (int)(length / keySizeSkip); 
+					int numerator = length / keySizeSkip; 
 					numerator++; 
 					validSize = numerator * keySizeSkip; 
 				}

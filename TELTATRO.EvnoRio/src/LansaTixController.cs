@@ -146,7 +146,7 @@ namespace TELTATRO.EvnoRio {
             }
           } else if (input.type == "checkbox") {
             // Checkboxes are stored as "T" or "F". Any other content unchecks the box.
-            input.@checked = (entryNode.InnerXml == "T" ? true : false);
+            input.@checked = entryNode.InnerXml == "T";
           } else if ((input.type == "text") || (input.type == "password")) {
             // Input types other than text, password, radio and checkbox are not restored.
             input.value = entryNode.InnerText;
@@ -438,12 +438,12 @@ namespace TELTATRO.EvnoRio {
         // Cancel counts as aborted. Any other result saves the vault.
         cc.Aborted = (result == DialogResult.Cancel);
 
-        // Save our changes if the dialog was not cancalled
+        // Save our changes if the dialog was not cancelled
         if (!cc.Aborted)
           LansaTix.Shared.Save();
 
         // Make sure our timer is set correctly
-        smAutoCloseTimer.Interval = LansaTix.Shared.MilliscondsToNextAutoClose;
+        smAutoCloseTimer.Interval = LansaTix.Shared.MillisecondsToNextAutoClose;
         RestartTimer();
       }
 
@@ -484,16 +484,16 @@ namespace TELTATRO.EvnoRio {
             return true;
           }
 
-          smAutoCloseTimer.Interval = LansaTix.Shared.MilliscondsToNextAutoClose;
+          smAutoCloseTimer.Interval = LansaTix.Shared.MillisecondsToNextAutoClose;
         }
       }
 
       // Abort re-runs this whole command recursively, so the open dialog reappears until it
       // returns something other than Abort.
-      DialogResult result2 = OpenSafe();
-      if (result2 == DialogResult.Cancel) {
+      DialogResult openResult = OpenSafe();
+      if (openResult == DialogResult.Cancel) {
         cc.Aborted = true;
-      } else if (result2 == DialogResult.Abort) {
+      } else if (openResult == DialogResult.Abort) {
         // We need to retry, this time we hope the user types the right password
         OnToolsLansaTixOpenCommand(cc);
       }
@@ -515,7 +515,7 @@ namespace TELTATRO.EvnoRio {
         if (result == DialogResult.Cancel)
           return result;
 
-        smAutoCloseTimer.Interval = LansaTix.Shared.MilliscondsToNextAutoClose;
+        smAutoCloseTimer.Interval = LansaTix.Shared.MillisecondsToNextAutoClose;
         RestartTimer();
 
         return result;

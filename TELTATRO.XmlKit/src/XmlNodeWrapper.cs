@@ -57,7 +57,7 @@ namespace TELTATRO.XmlKit
 		/// <summary>
 		/// The first child element of that name, created when there is none.
 		/// </summary>
-		public static XmlNode AquireChild(this XmlNode parent, string name)
+		public static XmlNode AcquireChild(this XmlNode parent, string name)
 		{
 			return parent[name] ?? AddChild(parent, name);
 		}

@@ -119,7 +119,7 @@ namespace TorbeTra.Tests
 				f => User.Click(Combo(f, 0), new System.Drawing.Rectangle(0, Combo(f, 0).Height, Combo(f, 0).Width, Combo(f, 0).ItemHeight)),
 				f => User.Click(Find<Button>(f, "OK"))))
 				Click(VaultItem(1), answers);
-			Assert.Equal(int.MaxValue, LansaTix.Shared.MilliscondsToNextAutoClose);
+			Assert.Equal(int.MaxValue, LansaTix.Shared.MillisecondsToNextAutoClose);
 
 			using (Answers answers = new Answers(
 				f => User.Click(Tabs(f), Tabs(f).GetTabRect(1)),
