@@ -32,7 +32,7 @@ namespace TELTATRO.MshtmlKit
 		/// Depth-first walk: preFunc runs before a node's children, postFunc after them. A positive
 		/// direction visits children first to last, otherwise last to first.
 		/// </summary>
-		static void DFM(IHTMLDOMNode node, MapFunc preFunc, MapFunc postFunc, int direction)
+		static void DepthFirstMap(IHTMLDOMNode node, MapFunc preFunc, MapFunc postFunc, int direction)
 		{
 			preFunc(node);
 			IHTMLDOMChildrenCollection col = (IHTMLDOMChildrenCollection)node.childNodes;
@@ -41,17 +41,17 @@ namespace TELTATRO.MshtmlKit
 			for (int i = direction>0?0:col.length-1; i < col.length && i>=0; i += direction)
 			{
 				IHTMLDOMNode ch = (IHTMLDOMNode)col.item(i);
-				DFM(ch, preFunc, postFunc, direction);
+				DepthFirstMap(ch, preFunc, postFunc, direction);
 			}
 			postFunc(node);
 		}
 
 		/// <summary>
-		/// Walks the whole document, from its root element, as DFM does.
+		/// Walks the whole document, from its root element, as DepthFirstMap does.
 		/// </summary>
 		public void MapDOMNodes(MapFunc preFunc, MapFunc postFunc, int direction)
 		{
-			DFM((IHTMLDOMNode)((IHTMLDocument3)mDocument).documentElement, preFunc, postFunc, direction);
+			DepthFirstMap((IHTMLDOMNode)((IHTMLDocument3)mDocument).documentElement, preFunc, postFunc, direction);
 		}
 
 		//--------------------------------------------------------------------------------------
