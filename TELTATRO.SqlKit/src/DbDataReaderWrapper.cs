@@ -24,7 +24,7 @@ namespace TELTATRO.SqlKit
 
         public DateTime GetDateTime(int i, DateTime defValue)
         {
-            if (mDataReader.IsDBNull(i) == true)
+            if (mDataReader.IsDBNull(i))
             {
                 return defValue;
             }
@@ -34,7 +34,7 @@ namespace TELTATRO.SqlKit
 
         public int GetInt(int i, int defValue )
         {
-            if (mDataReader.IsDBNull(i) == true)
+            if (mDataReader.IsDBNull(i))
             {
                 return defValue;
             }
@@ -44,7 +44,7 @@ namespace TELTATRO.SqlKit
 
         public string GetString(int i, string defValue)
         {
-            if (mDataReader.IsDBNull(i) == true)
+            if (mDataReader.IsDBNull(i))
             {
                 return defValue;
             }

@@ -120,7 +120,7 @@ namespace TELTATRO.SqlKit
             if (sd.Count == 0) return null;
 
             IEnumerator ie = sd.Keys.GetEnumerator();
-            if (ie.MoveNext() == true)
+            if (ie.MoveNext())
             {
                 return ie.Current as string;
             }
@@ -149,7 +149,7 @@ namespace TELTATRO.SqlKit
             {
                 foreach (DataRow rw in dt.Rows)
                 {
-                    if (serverNames.ContainsKey((string)rw["Name"]) != true)
+                    if (!serverNames.ContainsKey((string)rw["Name"]))
                     {
                         serverNames.Add((string)rw["Name"], null);
                     }
@@ -177,7 +177,7 @@ namespace TELTATRO.SqlKit
                         {
                             serverName = System.Environment.MachineName + @"\" + val;
                         }
-                        if (serverNames.ContainsKey(serverName) != true)
+                        if (!serverNames.ContainsKey(serverName))
                         {
                             serverNames.Add(serverName, null);
                         }
@@ -192,11 +192,10 @@ namespace TELTATRO.SqlKit
             string serverName;
             foreach (RegisteredServer rss in ary)
             {
-                serverName = "";
                 // Replace works on substrings, so the "." in a dotted host name such as
                 // "srv.domain" is also replaced by the machine name. Empty names are skipped.
                 serverName = rss.Name.Replace(".", System.Environment.MachineName).Replace("(local)", System.Environment.MachineName).Replace("localhost", System.Environment.MachineName);
-                if (serverNames.ContainsKey(serverName) != true && serverName.Length > 0)
+                if (!serverNames.ContainsKey(serverName) && serverName.Length > 0)
                 {
                     serverNames.Add(serverName, null);
                 }
@@ -234,10 +233,10 @@ namespace TELTATRO.SqlKit
         public Database CreateDatabase(string name, string masterDBPath, int dataFileCount)
         {
 
-            if (IsLocal == false)
+            if (!IsLocal)
             {
                 masterDBPath = AttachServer().Information.MasterDBPath;
-            } else if ( string.IsNullOrEmpty(masterDBPath) == true ) 
+            } else if ( string.IsNullOrEmpty(masterDBPath) ) 
             {
                 masterDBPath = @"C:\Databases\";
             }
@@ -246,17 +245,17 @@ namespace TELTATRO.SqlKit
             // Moves existing folder contents into a temporary folder on the same drive, deletes
             // the folder, then moves the temporary folder back into its place. This step assumes
             // the path starts with a drive letter.
-            if (IsLocal == true)
+            if (IsLocal)
             {
                 char c = pth.ToFileSystemPath()[0];
                 Url tmps = new Url(c + @":\SqlKitTemp");
                 FileSystem.Shared.CreateDirectory(tmps);
-                if (pth.DoesDirectoryExist() == true)
+                if (pth.DoesDirectoryExist())
                 {
                     FileSystem.Shared.CopyContents(FileCopy.Overwrite, pth, tmps, "*.*", null, FileTreeOperation.Recursive, FolderCopy.CreateFolders, ReadOnlyAction.None, PostCopyAction.DeleteSource);
                     FileSystem.Shared.DeleteFolder(pth, true);
                 }
-                else if (pth.ToFolder().DoesDirectoryExist() == false)
+                else if (!pth.ToFolder().DoesDirectoryExist())
                 {
                     FileSystem.Shared.CreateDirectory(pth.ToFolder());
                 }
@@ -469,11 +468,11 @@ namespace TELTATRO.SqlKit
  
             mServerConnection.LoginSecure = mLoginSecure;
 
-            if (mLoginSecure == false)
+            if (!mLoginSecure)
             {
                 mServerConnection.LoginSecure = false;
                 mServerConnection.Login = mUser;
-                mServerConnection.Password = mPassword.ToString(); 
+                mServerConnection.Password = mPassword; 
             } else
             {
                 mServerConnection.LoginSecure = true;
@@ -482,7 +481,7 @@ namespace TELTATRO.SqlKit
           
             // Handlers are attached only when LogEvents is set before Connect. Changing it
             // afterwards has no effect on an open connection.
-            if (mLogEvents == true)
+            if (mLogEvents)
             {
            
                 mServerConnection.InfoMessage += new SqlInfoMessageEventHandler(OnSqlInfoMessage);
@@ -521,16 +520,15 @@ namespace TELTATRO.SqlKit
 
                 // sp_configure returns one row. Only its run_value column is read, and a value of
                 // 1 means enabled. If no row comes back, the getter reports false.
-                string s = string.Format("sp_configure 'user instances enabled'");
+                string s = "sp_configure 'user instances enabled'";
                 using ( SqlDataReader r = mServerConnection.ExecuteReader(s)) {
-                    if (r.Read() == true)
+                    if (r.Read())
                     {
                         for (int i = 0; i < r.FieldCount; i++)
                         {
                             if (r.GetName(i) == "run_value")
                             {
-                                int i2 = r.GetInt32(i);
-                                b = i2 == 1;
+                                b = r.GetInt32(i) == 1;
                             }
                         }
                     }
@@ -545,7 +543,7 @@ namespace TELTATRO.SqlKit
                     throw new SqlKitException(  Strings.Get(8, "Not connected"));
                 }
 
-                string s = string.Format("sp_configure 'user instances enabled', {0}", (value == true ? "1" : "0"));
+                string s = string.Format("sp_configure 'user instances enabled', {0}", (value ? "1" : "0"));
                 mServerConnection.ExecuteNonQuery(s);
                 // RECONFIGURE applies the new value. Without it only config_value changes, and the
                 // getter, which reads run_value, still reports the old state.

@@ -26,7 +26,7 @@ namespace TELTATRO.SqlKit
 
         public DateTime GetDateTime(int i, DateTime defValue)
         {
-            if (mDataReader.IsDBNull(i) == true)
+            if (mDataReader.IsDBNull(i))
             {
                 return defValue;
             }
@@ -36,7 +36,7 @@ namespace TELTATRO.SqlKit
 
         public int GetInt(int i, int defValue )
         {
-            if (mDataReader.IsDBNull(i) == true)
+            if (mDataReader.IsDBNull(i))
             {
                 return defValue;
             }
@@ -46,7 +46,7 @@ namespace TELTATRO.SqlKit
 
         public string GetString(int i, string defValue)
         {
-            if (mDataReader.IsDBNull(i) == true)
+            if (mDataReader.IsDBNull(i))
             {
                 return defValue;
             }
