@@ -1,7 +1,8 @@
 /* Stand-in for Windows' hot-key registration (user32.dll: RegisterHotKey, UnregisterHotKey) on X11,
  * for the hot-key kit (003) under Mono. A hot key is a key grab on the root window of a display
  * connection of its own; a thread waits for the grabbed presses and posts WM_HOTKEY to the window
- * that registered it, as a ClientMessage that Mono's X11 driver takes as a posted message. */
+ * that registered it, as a ClientMessage that Mono's X11 driver takes as a posted message. The thread
+ * runs until the process ends, so the library is linked to stay loaded (-z nodelete) when Mono closes it. */
 #include <X11/Xlib.h>
 #include <X11/keysym.h>
 #include <poll.h>
